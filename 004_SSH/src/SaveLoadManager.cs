@@ -1,0 +1,12 @@
+namespace SSH
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class SaveLoadManager
+    {
+        public SaveLoadManager()
+        {
+        }
+    }
+}
