@@ -30,7 +30,7 @@ namespace Compiler
             // ExecPatch is set before the config loads, because both the config path and the log
             // path are built from it.
             string PatchRaw = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            int pos = PatchRaw.LastIndexOf("\\");
+            int pos = PatchRaw.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             PatchRaw = PatchRaw.Remove(pos);
             Vars.Set("ExecPatch", PatchRaw, "value");
 
