@@ -3,4 +3,7 @@
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
+# The Ssh library's tests need the local sshd; it is stopped by its PID when the tests end.
+bash tests/sshd.sh start
+trap 'bash tests/sshd.sh stop' EXIT
 xvfb-run -a dotnet test Program.slnx

@@ -66,9 +66,9 @@ namespace Ssh
             // The local work folder is the directory of this assembly. ExecCommand and
             // LimitRemoteFolder write their temporary result files there.
             _WorkFolder = Assembly.GetExecutingAssembly().Location;
-            // Everything from the last backslash onward is cut off, so the folder has no trailing
-            // separator. The location must contain a backslash, or Remove gets -1 and throws.
-            int Index = _WorkFolder.LastIndexOf("\\");
+            // Everything from the last directory separator onward is cut off, so the folder has no
+            // trailing separator.
+            int Index = _WorkFolder.LastIndexOf(Path.DirectorySeparatorChar);
             _WorkFolder = _WorkFolder.Remove(Index);
         }
         ///<summary>
@@ -189,10 +189,10 @@ namespace Ssh
             ItemsFolders.Add(LoadFolderName);
             ItemsPathFolders.Add(LoadFolderName);
             Items.Clear();
-            // The last backslash-separated part of the source path is the folder name used on the
-            // server. Empty parts are dropped, so a trailing backslash does not leave an empty
-            // name.
-            Items.AddRange(LoadFolderName.Split(new string[] { @"\" }, StringSplitOptions.RemoveEmptyEntries));
+            // The last part of the source path (split on either separator) is the folder name used
+            // on the server. Empty parts are dropped, so a trailing separator does not leave an
+            // empty name.
+            Items.AddRange(LoadFolderName.Split(new string[] { @"\", "/" }, StringSplitOptions.RemoveEmptyEntries));
             // With Rename the remote folder is UploadFolderName itself. Otherwise the source
             // folder's own name is appended. Example: C:\data\site to /var/www gives
             // /var/www/site, or /var/www when Rename is set.
@@ -214,13 +214,14 @@ namespace Ssh
                 string[] Folders = Directory.GetDirectories(PathFolder);
                 foreach (string Folder in Folders)
                 {
-                    // A trailing backslash is added to subfolder paths. The empty last part is
+                    // A trailing separator is added to subfolder paths. The empty last part is
                     // later removed by RemoveEmptyEntries, so the name is still found.
-                    ItemsFolders.Add(Folder + @"\");
-                    ItemsPathFolders.Add(Folder + @"\");
+                    ItemsFolders.Add(Folder + Path.DirectorySeparatorChar);
+                    ItemsPathFolders.Add(Folder + Path.DirectorySeparatorChar);
                     Items.Clear();
-                    Items.AddRange(Folder.Split(new string[] { @"\" }, StringSplitOptions.RemoveEmptyEntries));
-                    string sm = PathItem + "/" + Items[Items.Count - 1];
+                    Items.AddRange(Folder.Split(new string[] { @"\", "/" }, StringSplitOptions.RemoveEmptyEntries));
+                    // The subfolder lands inside its parent's remote folder.
+                    string sm = ItemsCopys[ItemsFolders.IndexOf(PathFolder)] + "/" + Items[Items.Count - 1];
                     ItemsCopys.Add(sm);
                 }
             } while (ItemsPathFolders.Count > 0);
@@ -251,7 +252,7 @@ namespace Ssh
                                 // Items is not cleared here. AddRange appends the parts of the
                                 // file path, so the last element is always the current file's
                                 // name.
-                                Items.AddRange(File.Split(new string[] { @"\" }, StringSplitOptions.RemoveEmptyEntries));
+                                Items.AddRange(File.Split(new string[] { @"\", "/" }, StringSplitOptions.RemoveEmptyEntries));
                                 using (var fileStream = new FileStream(File, FileMode.Open))
                                 {
                                     // 4096 is the transfer chunk size in bytes for the upload.
