@@ -7,14 +7,6 @@ using Microsoft.Xna.Framework;
 namespace SSH
 {
     /// <summary>
-    /// The type of damage encountered when a certain attack hits
-    /// </summary>
-    public enum DamageType
-    {
-        Healing, Magical, Physical, MagicalAndHealing, PhysicalAndHealing
-    }
-
-    /// <summary>
     /// The basic attack that all other attacks build off of - has basic value building functions
     /// </summary>
     public abstract class Attack : Entity

@@ -6,43 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 namespace SSH
 {
     /// <summary>
-    /// Beekeeper honey wand melee. It follows the player and deals the plain calculated attack.
-    /// </summary>
-    public class BeekeeperHoneyWand : Attack
-    {
-        public BeekeeperHoneyWand(Beekeeper source, string name, Vector2 screenOriginPos, Direction thisDirection) : base(source, name, thisDirection, DamageType.Physical)
-        {
-            stayWithPlayer = true;
-            switch(myDirection)
-            {
-                case Direction.Up:
-                    mySprite = new AnimatedSprite(false, false, true, 8, 40, 15f, "BeekeeperHoneyUp");
-                    origin = new Vector2(0, 10);
-                    break;
-                case Direction.Down:
-                    mySprite = new AnimatedSprite(false, false, true, 8, 40, 15f, "BeekeeperHoneyDown");
-                    origin = new Vector2(0, 10);
-                    break;
-                case Direction.Right:
-                    mySprite = new AnimatedSprite(false, false, true, 8, 40, 15f, "BeekeeperHoneyRight");
-                    origin = new Vector2(0, 10);
-                    break;
-                case Direction.Left:
-                    mySprite = new AnimatedSprite(false, false, true, 8, 40, 15f, "BeekeeperHoneyRight", true, false);
-                    // The mirrored sheet shifts the origin to 50 so the wand extends leftward.
-                    origin = new Vector2(50, 10);
-                    break;
-            }
-            lifeTime = 0.8f;
-            velocity = Vector2.Zero;
-            ScreenOrigin = screenOriginPos;
-
-            damage = mySource.calculatedAtk;
-            AudioManager.Play("Bee_HoneyWand");
-        }
-    }
-
-    /// <summary>
     /// Beekeeper hero. NestBees pays for the shield, the swarm and the fountain. LiveBees is also
     /// spent by the swarm and the fountain and gates swarm targeting. Both values are clamped to
     /// the range 0..maxBees.

@@ -310,7 +310,7 @@ namespace SSH
         }
 
         /// <summary> Gives a direction from an enemy to the target. </summary>
-        public virtual Vector2 FleeDirection(float? fleeRadius)
+        public virtual Vector2 FleeDirection(float? fleeRadius = null)
         {
             if(myEM.GetPlayer((int)target) != null)
             {
@@ -335,7 +335,7 @@ namespace SSH
         }
 
         /// <summary> Gives a direction to go from an enemy to the target. </summary>
-        public virtual Vector2 FollowDirection(float followRadius)
+        public virtual Vector2 FollowDirection(float followRadius = 0)
         {
             // Returns zero with no target or when already within followRadius, so the caller stops
             // moving.

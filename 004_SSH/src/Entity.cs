@@ -6,10 +6,13 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace SSH
 {
-    public enum Direction { Up, Left, Down, Right, Center, UpLeft, DownLeft, DownRight, UpRight };
 
     public abstract class Entity
     {
+        /// <summary>
+        /// The size of a map tile in pixels, as in ScreenToTile and TileToScreen.
+        /// </summary>
+        protected const int TILESIZE = 40, TILESIZE_OVER_TWO = TILESIZE / 2;
 
         protected static float timing;
 
@@ -595,7 +598,7 @@ namespace SSH
         }
 
         // Builds a message from this entity and queues it for sending
-        protected void AssembleMessage(string MessageContent, string nameTarget, string typeTarget, Rectangle? rectangleTarget, Vector3? circleTarget)
+        protected void AssembleMessage(string MessageContent, string nameTarget, string typeTarget = null, Rectangle? rectangleTarget = null, Vector3? circleTarget = null)
         {
             string message = "";
             // Drops the first four characters of the runtime type name, which the TGT:TYPE filter

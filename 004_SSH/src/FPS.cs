@@ -42,7 +42,7 @@ namespace SSH
         public sealed override void Draw(GameTime gameTime)
         {
             // Real elapsed time is used so the reading reflects wall-clock frames, not game time.
-            float elapsed = (float)gameTime.ElapsedRealTime.TotalSeconds;
+            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             framecount++;
             timeSinceLastUpdate += elapsed;

@@ -792,9 +792,9 @@ namespace SSH
 
                     // keep on the "screen"
                     float leftBorder = GameOptions.GAME_SCREEN_LEFT_BAR_BUFFER;
-                    float rightBorder = SSH_GAME_SCREEN_WIDTH - leftBorder;
+                    float rightBorder = GameOptions.GAME_SCREEN_RESOLUTION_X - leftBorder;
                     float topBorder = 0;
-                    float bottomBorder = SSH_GAME_SCREEN_HEIGHT;
+                    float bottomBorder = GameOptions.GAME_SCREEN_RESOLUTION_Y;
                     if (newLocation.X < leftBorder)
                     {
                         newLocation.X = leftBorder;

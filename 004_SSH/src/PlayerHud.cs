@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace SSH
@@ -387,7 +386,7 @@ namespace SSH
                     // The needle is the second 120 px cell of the sheet and rotates about (60,
                     // 85). For example, a science value of 53 gives 0 degrees, 100 gives about
                     // 34.8 degrees, and 0 gives about -39.2 degrees.
-                    SpriteManager.Draw("OncologistScience", new Vector2(playerStatsLocation.X + 60, playerStatsLocation.Y + 285), new Rectangle(120, 0, 120, 120), Color.White, MathHelper.ToRadians(currentScience - 53) * .74f, new Vector2(60, 85), 1f);
+                    SpriteManager.Draw("OncologistScience", new Vector2(playerStatsLocation.X + 60, playerStatsLocation.Y + 285), new Rectangle(120, 0, 120, 120), Color.White, MathHelper.ToRadians(currentScience - 53) * .74f, new Vector2(60, 85), 1f, SpriteEffects.None, GameOptions.HUD_LAYER);
 
                     // Each research level from 0 to 3 selects a 120 px frame from the book strip.
                     // Values outside that range draw no book.

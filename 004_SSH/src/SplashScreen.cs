@@ -115,12 +115,12 @@ namespace SSH
             {
                 timerStarted = true;
                 // Real time is used so that the three-second hold is measured in wall-clock time.
-                timeVideoEnded = gameTime.TotalRealTime;
+                timeVideoEnded = gameTime.TotalGameTime;
             }
 
             if (timerStarted)
             {
-                TimeSpan temp = gameTime.TotalRealTime;
+                TimeSpan temp = gameTime.TotalGameTime;
                 temp = temp.Subtract(timeVideoEnded);
                 // Seconds is only the seconds part of the span, not the total. It works here
                 // because the state changes as soon as it reaches 3.

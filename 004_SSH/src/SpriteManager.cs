@@ -424,6 +424,11 @@ namespace SSH
         /// nothing rather than throwing. The looked-up texture is held in the shared static field
         /// tempTexture, not in a local.
         /// </summary>
+        public static void Draw(string textureName, Vector2 position)
+        {
+            Draw(textureName, position, Color.White);
+        }
+
         public static void Draw(string textureName, Rectangle destinationRectangle, Color color)
         {
             GetSpriteByName(textureName, out tempTexture);

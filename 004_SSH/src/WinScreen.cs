@@ -3,9 +3,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.GamerServices;
-using input;
 using System.Xml.Serialization;
 
 namespace SSH
@@ -57,7 +55,7 @@ namespace SSH
         {
             // null is passed as the player index, so any controller's Start button closes the
             // screen.
-            if (ButtonHandler.WasButtonPressed(null, Buttons.Start))
+            if (input.ButtonHandler.WasButtonPressed(null, Buttons.Start))
             {
                 MyGSM.RemoveTopState();
             }

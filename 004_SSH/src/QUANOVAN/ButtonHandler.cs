@@ -10,7 +10,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 #endregion
 
-namespace QUANOVAN
+namespace SSH
 {
     /// <summary>
     /// Handles input for up to four gamepads at once. Allows sampling if a player index is specified,
