@@ -158,8 +158,9 @@ namespace SSH
 
         /// <summary>
         /// The duplicate check runs before loading, so a clashing name never touches the content
-        /// manager. The load happens while the list lock is held, so other sprite lookups wait for
-        /// it.
+        /// manager. The load runs outside the list lock: a load from the loading thread creates its
+        /// texture on the game's thread, whose Draw waits for that lock. The other overload checks
+        /// the name again as it inserts.
         /// </summary>
         public static bool AddSpritePair(string spriteName, string spriteFileName)
         {
@@ -170,13 +171,10 @@ namespace SSH
                     if (pair.Name.ToUpper() == spriteName.ToUpper())
                         return false;
                 }
-                // Whatever Load throws, for example for a missing asset, propagates out. The list
-                // is left unchanged in that case.
-                SpritePair newSpritePair = new SpritePair(spriteName, contentPath.Load<Texture2D>(spriteFileName));
-
-                spritePairList.AddLast(newSpritePair);
             }
-            return true;
+            // Whatever Load throws, for example for a missing asset, propagates out. The list
+            // is left unchanged in that case.
+            return AddSpritePair(new SpritePair(spriteName, contentPath.Load<Texture2D>(spriteFileName)));
         }
 
         /// <summary>
@@ -234,7 +232,8 @@ namespace SSH
         }
 
         /// <summary>
-        /// The duplicate check comes before the load, and the load runs under the font list lock.
+        /// The duplicate check comes before the load, and the load runs outside the font list
+        /// lock, for the same reason as in AddSpritePair.
         /// </summary>
         public static bool AddFontPair(string fontName, string fontFileName)
         {
@@ -245,11 +244,8 @@ namespace SSH
                     if (pair.Name.ToUpper() == fontName.ToUpper())
                         return false;
                 }
-                FontPair newFontPair = new FontPair(fontName, contentPath.Load<SpriteFont>(fontFileName));
-
-                fontPairList.AddLast(newFontPair);
             }
-            return true;
+            return AddFontPair(new FontPair(fontName, contentPath.Load<SpriteFont>(fontFileName)));
         }
 
         /// <summary>

@@ -35,9 +35,18 @@ namespace Game.Tests
 
         public GameState Top { get { return GSM.TopState; } }
 
+        // MonoGame runs the graphics work of the loading thread on the game's thread in its own
+        // run loop; frame by frame it is run here.
+        static readonly MethodInfo runQueuedGraphics = typeof(Microsoft.Xna.Framework.Game).Assembly
+            .GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
+
         public void Frames(int count)
         {
-            for (int i = 0; i < count; i++) Game.RunOneFrame();
+            for (int i = 0; i < count; i++)
+            {
+                Game.RunOneFrame();
+                runQueuedGraphics.Invoke(null, null);
+            }
         }
 
         /// <summary>Holds the key for two frames and lets it go for two.</summary>
