@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SSH;
 using Xunit;
@@ -18,18 +21,113 @@ namespace Game.Tests
                 game.Press(Keys.W);
             game.Press(Keys.K);
             Assert.True(game.Until(() => game.Top is PlayGame, 20));
+            game.Frames(2);
             return (PlayGame)game.Top;
         }
 
+        static EntityManager Entities(PlayGame play) { return (EntityManager)GameFixture.Field(play, "entityManager"); }
+        static Dungeon DungeonOf(PlayGame play) { return (Dungeon)GameFixture.Field(play, "dungeon"); }
+        static int Room(PlayGame play) { return (int)GameFixture.Field(DungeonOf(play), "currentRoomID"); }
+        static T Get<T>(PlayGame play, string name) where T : Entity { return (T)Entities(play).getEntity(name); }
+
         [Fact]
-        public void EachDungeonLoads()
+        public void EachDungeonBuildsItsRoomsAndNeighbours()
         {
-            foreach (string name in new[] { "Meadow", "BetaShow", "EditorTestDungeon" })
+            foreach (var expected in new[] { Tuple.Create("Meadow", 6), Tuple.Create("BetaShow", 6), Tuple.Create("EditorTestDungeon", 1) })
             {
-                PlayGame play = Enter(name, PlayerClass.Beekeeper);
-                game.Frames(5);
-                Assert.Same(play, game.Top);
+                PlayGame play = Enter(expected.Item1, PlayerClass.Beekeeper);
+                Dungeon dungeon = DungeonOf(play);
+                Assert.Equal(expected.Item2, ((System.Collections.ICollection)GameFixture.Field(dungeon, "rooms")).Count);
+                Assert.Equal(1, Room(play));
+                bool allWays = expected.Item2 > 1;
+                foreach (Direction way in new[] { Direction.Left, Direction.Right, Direction.Up, Direction.Down })
+                    Assert.Equal(allWays, dungeon.canMoveInDirection(way));
             }
+        }
+
+        [Fact]
+        public void EnteringRoomsImportsEveryKindOfEntity()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Lumberjack);
+            var kinds = new HashSet<string>();
+            // West and back, east and back, north to the boss room and back, then south: the debug
+            // arrow keys take the same room-change path as walking off an edge.
+            foreach (Keys key in new[] { Keys.None, Keys.Left, Keys.Right, Keys.Right, Keys.Left, Keys.Up, Keys.Up, Keys.Down, Keys.Down, Keys.Down })
+            {
+                if (key != Keys.None) game.Press(key);
+                foreach (Entity e in Entities(play).EntityList) kinds.Add(e.GetType().Name);
+            }
+            Assert.Equal(5, Room(play));
+            foreach (string kind in new[] { "Wolf", "Deer", "Bear", "Porcupine", "Snake", "Rabbit", "Fox", "MaybeBadger", "Button", "Door", "InterPickupItem", "Scenery" })
+                Assert.Contains(kind, kinds);
+        }
+
+        [Fact]
+        public void WalkingOffTheRightEdgeChangesRoom()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Scubadiver);
+            Assert.True(game.Until(() => { game.Hold(Keys.D, 5); return Room(play) == 3; }, 15));
+            Assert.NotNull(Get<Bear>(play, "bear1"));
+        }
+
+        [Fact]
+        public void AnAttackThatHitsAnEnemyTakesItsHealth()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Lumberjack);
+            PlayerCharacter player = Entities(play).GetPlayer(0);
+            var rabbit = new Rabbit("target", player.Location + new Vector2(0, 40));
+            Entities(play).AddEntity(rabbit);
+            game.Frames(1);
+            float before = rabbit.Hp;
+            game.Hold(Keys.S, 1);
+            game.Press(Keys.K);
+            Assert.True(game.Until(() => rabbit.Hp < before, 3));
+        }
+
+        [Fact]
+        public void PickingUpAnItem()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
+            PlayerCharacter player = Entities(play).GetPlayer(0);
+            player.Location = Get<InterPickupItem>(play, "stone1").Location;
+            game.Hold(Keys.U, 3);
+            Assert.Equal(PickupItem.Stone, player.HeldItem);
+            Assert.Null(Get<InterPickupItem>(play, "stone1"));
+        }
+
+        [Fact]
+        public void DoorsOpenByButtonAndByKey()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
+            PlayerCharacter player = Entities(play).GetPlayer(0);
+            player.Location = Get<InterPickupItem>(play, "key1").Location;
+            game.Hold(Keys.U, 3);
+            Assert.Equal(PickupItem.Key, player.HeldItem);
+
+            game.Press(Keys.Right);
+            Door keyDoor = Get<Door>(play, "keydoor1");
+            Assert.False((bool)GameFixture.Field(keyDoor, "isOpen"));
+            player.Location = keyDoor.Location - new Vector2(20, 0);
+            game.Frames(3);
+            Assert.True((bool)GameFixture.Field(keyDoor, "isOpen"));
+            Assert.Equal(PickupItem.None, player.HeldItem);
+
+            game.Press(Keys.Left, Keys.Up);
+            Door door = Get<Door>(play, "door1");
+            Assert.False((bool)GameFixture.Field(door, "isOpen"));
+            player.Location = Get<SSH.Button>(play, "button1").Location;
+            game.Frames(3);
+            Assert.True((bool)GameFixture.Field(door, "isOpen"));
+        }
+
+        [Fact]
+        public void PauseExitLevelReturnsToTheWorldMap()
+        {
+            Enter("Meadow", PlayerClass.Oncologist);
+            game.Press(Keys.Enter);
+            Assert.IsType<Pause>(game.Top);
+            game.Press(Keys.S, Keys.S, Keys.K, Keys.D, Keys.K);
+            Assert.IsType<WorldMap>(game.Top);
         }
     }
 }
