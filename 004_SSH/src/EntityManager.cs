@@ -826,10 +826,10 @@ namespace SSH
                 {
                     case "MAYBEBADGER":
                         {
-                            // Field 4 is compared with <= and field 5 with <. Both are checked
-                            // against the current player count, so the entity is created only for
+                            // Fields 4 and 5 are the fewest and the most players the entity is
+                            // created for (exported entities write 1,4), so it is created only for
                             // suitable party sizes. Scenery is not checked and is always created.
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 MaybeBadger tempMB = new MaybeBadger(r.GetString(1), Entity.TileToScreen(new Vector2(r.GetFloat(2), r.GetFloat(3))));
                                 AddEntity(tempMB);
@@ -838,7 +838,7 @@ namespace SSH
                         }
                     case "WOLF":
                         {
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 string ToLong = r.GetString(7);
                                 ToLong = ToLong.ToUpper();
@@ -852,7 +852,7 @@ namespace SSH
                         }
                     case "DEER":
                         {
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 Deer tempD = new Deer(r.GetString(1), Entity.TileToScreen(new Vector2(r.GetFloat(2), r.GetFloat(3))));
                                 AddEntity(tempD);
@@ -861,7 +861,7 @@ namespace SSH
                         }
                     case "BEAR":
                         {
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 Bear tempB = new Bear(r.GetString(1), Entity.TileToScreen(new Vector2(r.GetFloat(2), r.GetFloat(3))));
                                 AddEntity(tempB);
@@ -870,7 +870,7 @@ namespace SSH
                         }
                     case "PORCUPINE":
                         {
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 Porcupine tempP = new Porcupine(r.GetString(1), Entity.TileToScreen(new Vector2(r.GetFloat(2), r.GetFloat(3))));
                                 AddEntity(tempP);
@@ -879,7 +879,7 @@ namespace SSH
                         }
                     case "SNAKE":
                         {
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 Snake tempS = new Snake(r.GetString(1), Entity.TileToScreen(new Vector2(r.GetFloat(2), r.GetFloat(3))));
                                 AddEntity(tempS);
@@ -888,7 +888,7 @@ namespace SSH
                         }
                     case "RABBIT":
                         {
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 Rabbit tempR = new Rabbit(r.GetString(1), Entity.TileToScreen(new Vector2(r.GetFloat(2), r.GetFloat(3))));
                                 AddEntity(tempR);
@@ -897,7 +897,7 @@ namespace SSH
                         }
                     case "FOX":
                         {
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 Fox tempF = new Fox(r.GetString(1), Entity.TileToScreen(new Vector2(r.GetFloat(2), r.GetFloat(3))));
                                 AddEntity(tempF);
@@ -906,7 +906,7 @@ namespace SSH
                         }
                     case "BUTTON":
                         {
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 Button tempBtn = new Button(r.GetString(1), Entity.TileToScreen(new Vector2(r.GetFloat(2), r.GetFloat(3))), r.GetString(6));
                                 AddEntity(tempBtn);
@@ -915,7 +915,7 @@ namespace SSH
                         }
                     case "DOOR":
                         {
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 bool tempOpenBool;
                                 if (r.GetInt(6) == 0) tempOpenBool = false;
@@ -928,7 +928,7 @@ namespace SSH
                         }
                     case "INTERPICKUPITEM":
                         {
-                            if (r.GetInt(4) <= NumPlayers && r.GetInt(5) < NumPlayers)
+                            if (r.GetInt(4) <= NumPlayers && NumPlayers <= r.GetInt(5))
                             {
                                 InterPickupItem tempItem = new InterPickupItem(r.GetString(1), Entity.TileToScreen(new Vector2(r.GetFloat(2), r.GetFloat(3))), r.GetString(6));
                                 AddEntity(tempItem);

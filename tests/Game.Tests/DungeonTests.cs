@@ -71,6 +71,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARoomKeepsItsEntitiesWhenEnteredAgain()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
+            game.Press(Keys.Right);
+            game.Press(Keys.Left, Keys.Right);
+            Assert.NotNull(Get<Bear>(play, "bear1"));
+            Assert.NotNull(Get<Porcupine>(play, "porcupine1"));
+            Assert.NotNull(Get<Door>(play, "keydoor1"));
+        }
+
+        [Fact]
         public void AnAttackThatHitsAnEnemyTakesItsHealth()
         {
             PlayGame play = Enter("Meadow", PlayerClass.Lumberjack);
