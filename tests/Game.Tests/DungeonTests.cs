@@ -132,6 +132,48 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HoneyWandDamagesAndMakesTheEnemySticky()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
+            PlayerCharacter player = Entities(play).GetPlayer(0);
+            var rabbit = new Rabbit("sticky", player.Location + new Vector2(0, 40));
+            Entities(play).AddEntity(rabbit);
+            float before = rabbit.Hp;
+            game.Hold(Keys.S, 1);
+            game.Press(Keys.K);
+            Assert.True(game.Until(() => rabbit.HasBuff(BuffsDebuffs.Sticky), 3));
+            Assert.True(rabbit.Hp < before);
+        }
+
+        [Fact]
+        public void ToggleAndRequiresHoldDoors()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Scubadiver);
+            game.Press(Keys.Down);
+            PlayerCharacter player = Entities(play).GetPlayer(0);
+            Door toggle = Get<Door>(play, "door2"), hold = Get<Door>(play, "door3");
+            Func<Door, bool> open = d => (bool)GameFixture.Field(d, "isOpen");
+            Vector2 away = player.Location;
+
+            player.Location = Get<SSH.Button>(play, "button2").Location;
+            game.Frames(3);
+            Assert.True(open(toggle));
+            player.Location = away;
+            game.Frames(3);
+            Assert.True(open(toggle));
+            player.Location = Get<SSH.Button>(play, "button2").Location;
+            game.Frames(3);
+            Assert.False(open(toggle));
+
+            player.Location = Get<SSH.Button>(play, "button3").Location;
+            game.Frames(3);
+            Assert.True(open(hold));
+            player.Location = away;
+            game.Frames(3);
+            Assert.False(open(hold));
+        }
+
+        [Fact]
         public void PauseExitLevelReturnsToTheWorldMap()
         {
             Enter("Meadow", PlayerClass.Oncologist);
