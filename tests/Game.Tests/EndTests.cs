@@ -65,6 +65,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADeadPlayerRejoinsAtTheSkullWhileLivesRemain()
+        {
+            EntityManager entities = Entities(Play(PlayerClass.Scubadiver));
+            int lives = entities.NumLives;
+            Assert.True(lives > 0);
+            entities.GetPlayer(0).Hp = 0;
+            Assert.True(game.Until(() => entities.GetPlayer(0) == null, 10));
+            Func<InterPickupItem> skull = () => entities.GetAllByType(typeof(InterPickupItem)).Cast<InterPickupItem>().SingleOrDefault(i => i.ItemType == PickupItem.SdSkull);
+            Assert.True(game.Until(() => skull() != null, 2));
+            var at = skull().Location;
+            game.Press(Keys.Enter);
+            Assert.NotNull(entities.GetPlayer(0));
+            Assert.InRange(Microsoft.Xna.Framework.Vector2.Distance(at, entities.GetPlayer(0).Location), 0, 40);
+            Assert.Equal(lives - 1, entities.NumLives);
+        }
+
+        [Fact]
         public void ASignedInPlayersXpIsSavedAndReadBackByANewGame()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "ssh-xp-" + Guid.NewGuid().ToString("N")));
