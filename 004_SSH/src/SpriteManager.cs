@@ -420,9 +420,13 @@ namespace SSH
         /// nothing rather than throwing. The looked-up texture is held in the shared static field
         /// tempTexture, not in a local.
         /// </summary>
+        /// <summary>
+        /// Draws at the front (depth 1): its callers, the minimap's rooms and the HUD's symbols,
+        /// draw over a background.
+        /// </summary>
         public static void Draw(string textureName, Vector2 position)
         {
-            Draw(textureName, position, Color.White);
+            Draw(textureName, position, null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
         }
 
         public static void Draw(string textureName, Rectangle destinationRectangle, Color color)
