@@ -82,20 +82,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnAttackThatHitsAnEnemyTakesItsHealth()
-        {
-            PlayGame play = Enter("Meadow", PlayerClass.Lumberjack);
-            PlayerCharacter player = Entities(play).GetPlayer(0);
-            var rabbit = new Rabbit("target", player.Location + new Vector2(0, 40));
-            Entities(play).AddEntity(rabbit);
-            game.Frames(1);
-            float before = rabbit.Hp;
-            game.Hold(Keys.S, 1);
-            game.Press(Keys.K);
-            Assert.True(game.Until(() => rabbit.Hp < before, 3));
-        }
-
-        [Fact]
         public void PickingUpAnItem()
         {
             PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
@@ -132,7 +118,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HoneyWandDamagesAndMakesTheEnemySticky()
+        public void AnAttackThatHitsAnEnemyTakesItsHealthAndLeavesItsStatus()
         {
             PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
             PlayerCharacter player = Entities(play).GetPlayer(0);
