@@ -16,7 +16,6 @@ namespace SSH
             : base(graphicsDevice)
         {
             Scale = 1;
-            Offset = Vector2.Zero;
         }
 
         /// <summary>

@@ -82,24 +82,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PickingUpAnItem()
-        {
-            PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
-            PlayerCharacter player = Entities(play).GetPlayer(0);
-            player.Location = Get<InterPickupItem>(play, "stone1").Location;
-            game.Hold(Keys.U, 3);
-            Assert.Equal(PickupItem.Stone, player.HeldItem);
-            Assert.Null(Get<InterPickupItem>(play, "stone1"));
-        }
-
-        [Fact]
-        public void DoorsOpenByButtonAndByKey()
+        public void PickingUpTheKeyThenDoorsOpenByKeyAndByButton()
         {
             PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
             PlayerCharacter player = Entities(play).GetPlayer(0);
             player.Location = Get<InterPickupItem>(play, "key1").Location;
             game.Hold(Keys.U, 3);
             Assert.Equal(PickupItem.Key, player.HeldItem);
+            Assert.Null(Get<InterPickupItem>(play, "key1"));
 
             game.Press(Keys.Right);
             Door keyDoor = Get<Door>(play, "keydoor1");
