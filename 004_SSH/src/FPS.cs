@@ -41,7 +41,8 @@ namespace SSH
 
         public sealed override void Draw(GameTime gameTime)
         {
-            // Real elapsed time is used so the reading reflects wall-clock frames, not game time.
+            // Elapsed game time is used (MonoGame's GameTime has no real time), so the reading counts
+            // frames per second of game time.
             float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             framecount++;

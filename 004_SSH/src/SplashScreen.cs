@@ -114,7 +114,8 @@ namespace SSH
             else if (player.State == MediaState.Stopped && playedOnce && !timerStarted)
             {
                 timerStarted = true;
-                // Real time is used so that the three-second hold is measured in wall-clock time.
+                // Game time is used (MonoGame's GameTime has no real time), so the three-second hold is
+                // measured in game time.
                 timeVideoEnded = gameTime.TotalGameTime;
             }
 

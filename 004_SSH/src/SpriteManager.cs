@@ -416,11 +416,6 @@ namespace SSH
         }
 
         /// <summary>
-        /// Draws the texture looked up by name, with a case-sensitive match. An unknown name draws
-        /// nothing rather than throwing. The looked-up texture is held in the shared static field
-        /// tempTexture, not in a local.
-        /// </summary>
-        /// <summary>
         /// Draws at the front (depth 1): its callers, the minimap's rooms and the HUD's symbols,
         /// draw over a background.
         /// </summary>
@@ -429,6 +424,11 @@ namespace SSH
             Draw(textureName, position, null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
         }
 
+        /// <summary>
+        /// Draws the texture looked up by name, with a case-sensitive match. An unknown name draws
+        /// nothing rather than throwing. The looked-up texture is held in the shared static field
+        /// tempTexture, not in a local.
+        /// </summary>
         public static void Draw(string textureName, Rectangle destinationRectangle, Color color)
         {
             GetSpriteByName(textureName, out tempTexture);

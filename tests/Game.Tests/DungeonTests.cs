@@ -102,9 +102,13 @@ namespace Game.Tests
             game.Press(Keys.Left, Keys.Up);
             Door door = Get<Door>(play, "door1");
             Assert.False((bool)GameFixture.Field(door, "isOpen"));
+            // Walking up from below the door: the shut door stops the player, the open one lets it pass.
+            Func<bool> walksThrough = () => { player.Location = door.Location + new Vector2(20, 80); game.Hold(Keys.W, 40); return player.Location.Y < door.Location.Y; };
+            Assert.False(walksThrough());
             player.Location = Get<SSH.Button>(play, "button1").Location;
-            game.Frames(3);
+            game.Frames(40);
             Assert.True((bool)GameFixture.Field(door, "isOpen"));
+            Assert.True(walksThrough());
         }
 
         [Fact]
