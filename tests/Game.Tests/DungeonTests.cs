@@ -29,6 +29,7 @@ namespace Game.Tests
         static Dungeon DungeonOf(PlayGame play) { return (Dungeon)GameFixture.Field(play, "dungeon"); }
         static int Room(PlayGame play) { return (int)GameFixture.Field(DungeonOf(play), "currentRoomID"); }
         static T Get<T>(PlayGame play, string name) where T : Entity { return (T)Entities(play).getEntity(name); }
+        static bool IsOpen(Door door) { return (bool)GameFixture.Field(door, "isOpen"); }
 
         [Fact]
         public void EachDungeonBuildsItsRoomsAndNeighbours()
@@ -93,21 +94,21 @@ namespace Game.Tests
 
             game.Press(Keys.Right);
             Door keyDoor = Get<Door>(play, "keydoor1");
-            Assert.False((bool)GameFixture.Field(keyDoor, "isOpen"));
+            Assert.False(IsOpen(keyDoor));
             player.Location = keyDoor.Location - new Vector2(20, 0);
             game.Frames(3);
-            Assert.True((bool)GameFixture.Field(keyDoor, "isOpen"));
+            Assert.True(IsOpen(keyDoor));
             Assert.Equal(PickupItem.None, player.HeldItem);
 
             game.Press(Keys.Left, Keys.Up);
             Door door = Get<Door>(play, "door1");
-            Assert.False((bool)GameFixture.Field(door, "isOpen"));
+            Assert.False(IsOpen(door));
             // Walking up from below the door: the shut door stops the player, the open one lets it pass.
             Func<bool> walksThrough = () => { player.Location = door.Location + new Vector2(20, 80); game.Hold(Keys.W, 40); return player.Location.Y < door.Location.Y; };
             Assert.False(walksThrough());
             player.Location = Get<SSH.Button>(play, "button1").Location;
             game.Frames(40);
-            Assert.True((bool)GameFixture.Field(door, "isOpen"));
+            Assert.True(IsOpen(door));
             Assert.True(walksThrough());
         }
 
@@ -132,25 +133,20 @@ namespace Game.Tests
             game.Press(Keys.Down);
             PlayerCharacter player = Entities(play).GetPlayer(0);
             Door toggle = Get<Door>(play, "door2"), hold = Get<Door>(play, "door3");
-            Func<Door, bool> open = d => (bool)GameFixture.Field(d, "isOpen");
-            Vector2 away = player.Location;
+            Vector2 away = player.Location, button2 = Get<SSH.Button>(play, "button2").Location, button3 = Get<SSH.Button>(play, "button3").Location;
+            Action<Vector2> standAt = at => { player.Location = at; game.Frames(3); };
 
-            player.Location = Get<SSH.Button>(play, "button2").Location;
-            game.Frames(3);
-            Assert.True(open(toggle));
-            player.Location = away;
-            game.Frames(3);
-            Assert.True(open(toggle));
-            player.Location = Get<SSH.Button>(play, "button2").Location;
-            game.Frames(3);
-            Assert.False(open(toggle));
+            standAt(button2);
+            Assert.True(IsOpen(toggle));
+            standAt(away);
+            Assert.True(IsOpen(toggle));
+            standAt(button2);
+            Assert.False(IsOpen(toggle));
 
-            player.Location = Get<SSH.Button>(play, "button3").Location;
-            game.Frames(3);
-            Assert.True(open(hold));
-            player.Location = away;
-            game.Frames(3);
-            Assert.False(open(hold));
+            standAt(button3);
+            Assert.True(IsOpen(hold));
+            standAt(away);
+            Assert.False(IsOpen(hold));
         }
 
         [Fact]
