@@ -34,7 +34,11 @@ namespace Compiler
             PatchRaw = PatchRaw.Remove(pos);
             Vars.Set("ExecPatch", PatchRaw, "value");
 
-            Vars.Load(Vars.Get("ExecPatch", "value") + ConfigFile);
+            if (!Vars.Load(Vars.Get("ExecPatch", "value") + ConfigFile))
+            {
+                Console.WriteLine(Vars.LastError);
+                return;
+            }
             Vars.Replace();
             
             byte[][] parameters = new byte[1][];

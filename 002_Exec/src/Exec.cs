@@ -48,23 +48,28 @@ namespace Exec
             }
         }
         private string _output = "";
+        private readonly object _outputLock = new object();
         public string OutPut
         {
             get
             {
                 // Reading OutPut drains the buffer, so repeated polling returns only text received
-                // since the previous read.
-                string _var = _output;
-                _output = "";
-                return _var;
+                // since the previous read. The lock keeps lines that arrive meanwhile.
+                lock (_outputLock)
+                {
+                    string _var = _output;
+                    _output = "";
+                    return _var;
+                }
             }
         }
 
         private void SaveOutput(object sender, System.Diagnostics.DataReceivedEventArgs e)
         {
-            // Output and error lines share this one buffer; a null Data marks the end of a stream
-            // and still adds an empty line.
-            _output += "\r\n" + e.Data;
+            // Output and error lines share this one buffer, and arrive on separate threads; a null
+            // Data marks the end of a stream and still adds an empty line.
+            lock (_outputLock)
+                _output += "\r\n" + e.Data;
         }
 
         public void Run()

@@ -84,7 +84,7 @@ namespace LibVars
       {
         try
         {
-          FileStream fs = new FileStream(filename, FileMode.Open);
+          FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
           s = new StreamReader(fs).ReadToEnd();
           fs.Close();
           s = s.Replace("\r", "");

@@ -33,7 +33,7 @@ namespace Macro
         }
 
         /// <summary>
-        /// Once set by Compile, this flag is never cleared again.
+        /// Set by Compile when the source has errors; warnings alone leave it false.
         /// </summary>
         bool _Error = false;
         string _Logs = "";
@@ -60,10 +60,10 @@ namespace Macro
             // Invoke compilation of the source code.
             Results = CSharpProvider.CompileAssemblyFromSource(CompilerParameters, _ExecCode);
 
-            // Record any errors that were generated.
-            if (Results.Errors.Capacity > 0)
+            // Record any errors that were generated; warnings are logged too but are no errors.
+            _Error = Results.Errors.HasErrors;
+            if (Results.Errors.Count > 0)
             {
-                _Error = true;
 
                 foreach (CompilerError CompErr in Results.Errors)
                 {

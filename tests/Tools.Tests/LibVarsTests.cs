@@ -27,7 +27,9 @@ namespace Tools.Tests
             vars.Save(path);
 
             var again = new LibVars.LibVars();
-            again.Load(path);
+            // Loading only reads: a file that another reader shares for reading alone still loads.
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.True(again.Load(path));
             Assert.Equal("2222", again.Get("Port"));
             Assert.Equal("the server", again.Get("Host", "comment"));
             Assert.Null(again.Get("User"));

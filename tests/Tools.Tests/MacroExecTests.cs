@@ -6,10 +6,10 @@ namespace Tools.Tests
     public class MacroTests
     {
         [Fact]
-        public void CompilesAndRunsTheEntryMethod()
+        public void CompilesAndRunsTheEntryMethodDespiteAWarning()
         {
             var macro = new Macro.Macro(
-                "namespace N { public class C { public void M(byte[] a, byte[] b) { System.AppDomain.CurrentDomain.SetData(\"macro\", a.Length + b.Length); } } }",
+                "namespace N { public class C { public void M(byte[] a, byte[] b) { int unused = 1; System.AppDomain.CurrentDomain.SetData(\"macro\", a.Length + b.Length); } } }",
                 "N.C", "M");
             macro.Compile();
             Assert.False(macro.Error);

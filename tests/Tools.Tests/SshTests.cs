@@ -60,7 +60,7 @@ namespace Tools.Tests
             Assert.Equal("uploaded", File.ReadAllText(remote + "/up.txt"));
 
             File.WriteAllText(remote + "/down.txt", "downloaded");
-            string saved = Local("down.txt");
+            string saved = Local("down.txt", "an older and longer local file");
             Assert.True(ssh.DownloadFile(Path.GetFileName(remote) + "/down.txt", saved));
             Assert.Equal("downloaded", File.ReadAllText(saved));
         }
@@ -104,6 +104,47 @@ namespace Tools.Tests
             }
             Assert.True(Server().LimitRemoteFolder(Path.GetFileName(remote), 2));
             Assert.Equal(new[] { "v3", "v4" }, Array.ConvertAll(Directory.GetDirectories(remote), d => Path.GetFileName(d)).OrderedCopy());
+        }
+
+        [Fact]
+        public void LimitRemoteFolderDeletesNamesInTheSetEncoding()
+        {
+            string remote = Remote("limit1251");
+            // "старая" in windows-1251, older than "new"
+            Shell("mkdir " + remote + "/$'\\xf1\\xf2\\xe0\\xf0\\xe0\\xff' " + remote + "/new && touch -d '-2 hours' " + remote + "/$'\\xf1\\xf2\\xe0\\xf0\\xe0\\xff' && chown -R sshtest " + remote);
+            var ssh = Server();
+            ssh.Encoding = "windows-1251";
+            string name = Path.GetFileName(remote);
+            Assert.Equal(2, ssh.CountItemFolder(name, "folders"));
+            Assert.True(ssh.LimitRemoteFolder(name, 1));
+            Assert.Equal(1, ssh.CountItemFolder(name, "folders"));
+        }
+
+        [Fact]
+        public void LimitRemoteFolderGivesUpWhenTheMarkerNeverAppears()
+        {
+            string remote = Remote("nomarker");
+            Directory.CreateDirectory(remote + "/old");
+            Directory.CreateDirectory(remote + "/new");
+            Directory.SetLastWriteTime(remote + "/old", DateTime.Now.AddHours(-2));
+            var ssh = Server();
+            ssh.Timeout = 1;
+            // The login folder is read-only, so the marker result.txt cannot be written there.
+            Shell("chmod 555 " + Home);
+            try
+            {
+                var call = System.Threading.Tasks.Task.Run(() => ssh.LimitRemoteFolder(Path.GetFileName(remote), 1));
+                Assert.True(call.Wait(60000));
+                Assert.False(call.Result);
+            }
+            finally { Shell("chmod 755 " + Home); }
+        }
+
+        static void Shell(string command)
+        {
+            var p = Process.Start(new ProcessStartInfo("bash", "-c \"" + command + "\"") { UseShellExecute = false });
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
         }
 
         [Fact]

@@ -44,7 +44,8 @@ namespace Ssh
         private int _Port;
 
         /// <summary>
-        /// Number of one-second polls ExecCommand makes for the marker file before giving up. The
+        /// Number of one-second polls ExecCommand and LimitRemoteFolder make for the marker file
+        /// before giving up. The
         /// loop checks after the counter passes this value, so it runs about Timeout + 2 times (12
         /// for the default 10).
         /// </summary>
@@ -297,9 +298,9 @@ namespace Ssh
                     sftp.Connect();
                     if (sftp.IsConnected)
                     {
-                        // OpenWrite does not truncate an existing file. A shorter download leaves
-                        // the old file's trailing bytes in place.
-                        using (var fileStream = File.OpenWrite(SaveFileName))
+                        // File.Create truncates an existing file, so no old bytes outlast a shorter
+                        // download.
+                        using (var fileStream = File.Create(SaveFileName))
                         {
                             sftp.DownloadFile(DownloadFileName, fileStream);
                         }
@@ -641,6 +642,8 @@ namespace Ssh
                 {
                     try
                     {
+                        // The command carries the folder name in the same encoding as the listing.
+                        ssh.ConnectionInfo.Encoding = System.Text.Encoding.GetEncoding(_Encoding);
                         ssh.Connect();
                         if (ssh.IsConnected)
                         {
@@ -659,6 +662,7 @@ namespace Ssh
                     }
                     catch (Exception e)
                     {
+                        result = false;
                         _Logs += string.Format("{0} Ошибка: {1}\n", DateTime.Now.ToString(), e.Message);
                         _Logs += string.Format("Объект: {0}\n", e.Source);
                         _Logs += string.Format("Вызовы: {0}\n", e.StackTrace);
@@ -667,8 +671,9 @@ namespace Ssh
                 }
                 string log = "";
                 Cicle = true;
-                // Polls for result.txt after each deletion. This loop has no timeout counter, and
-                // only finding the marker sets Cicle to false.
+                // Polls once per second for result.txt after each deletion, until it appears or the
+                // counter passes Timeout, as ExecCommand does.
+                int Wait = 0;
                 do
                 {
                     using (var sftp2 = new SftpClient(connectionInfo))
@@ -686,22 +691,22 @@ namespace Ssh
                                     // Файл существует
                                     if (file.Name == "result.txt")
                                     {
-                                        using (var fileStreamResult = File.OpenWrite(_WorkFolder + @"ssh_result.txt"))
+                                        using (var fileStreamResult = File.OpenWrite(_WorkFolder + "\\ssh_result.txt"))
                                         {
                                             sftp2.DownloadFile("result.txt", fileStreamResult);
                                         }
-                                        FileStream FSResult = new FileStream(_WorkFolder + @"ssh_result.txt", FileMode.Open);
+                                        FileStream FSResult = new FileStream(_WorkFolder + "\\ssh_result.txt", FileMode.Open);
                                         StreamReader SRResult = new StreamReader(FSResult);
                                         // The marker's content is read but not used. Only the
                                         // output from logs.txt is reported.
                                         SRResult.ReadToEnd();
                                         FSResult.Close();
 
-                                        using (var fileStreamLogs = File.OpenWrite(_WorkFolder + @"ssh_logs.txt"))
+                                        using (var fileStreamLogs = File.OpenWrite(_WorkFolder + "\\ssh_logs.txt"))
                                         {
                                             sftp2.DownloadFile("logs.txt", fileStreamLogs);
                                         }
-                                        FileStream FSLogs = new FileStream(_WorkFolder + @"ssh_logs.txt", FileMode.Open);
+                                        FileStream FSLogs = new FileStream(_WorkFolder + "\\ssh_logs.txt", FileMode.Open);
                                         StreamReader SRLogs = new StreamReader(FSLogs);
                                         log = SRLogs.ReadToEnd();
                                         FSLogs.Close();
@@ -728,9 +733,16 @@ namespace Ssh
                             _Logs += string.Format("Детали обьекта: {0}\n", e.TargetSite.ToString());
                         }
                     }
+                    Thread.Sleep(1000);
+                    if (Wait > Timeout)
+                    {
+                        Cicle = false;
+                        result = false;
+                        _Logs += string.Format("{0} Превышено время ожидания удаления папки {1} на сервере: {2}\n", DateTime.Now.ToString(), D, _Host);
+                    }
+                    Wait++;
                 } while (Cicle);
-                Thread.Sleep(1000);
-                _Logs += string.Format("{0} Комманда rm -R " + D + "; touch result.txt выполнена\n", DateTime.Now.ToString());
+                _Logs += string.Format("{0} Комманда rm -R {1}; touch result.txt выполнена\n", DateTime.Now.ToString(), D);
                 _Logs += string.Format("Возвращен результат: ({0})\n", log);
 
                 // Очистим папку от файла с результатом
@@ -764,8 +776,8 @@ namespace Ssh
                     }
                 }
                 // Удаление файлов ssh с диска
-                File.Delete(_WorkFolder + @"ssh_result.txt");
-                File.Delete(_WorkFolder + @"ssh_logs.txt");
+                File.Delete(_WorkFolder + "\\ssh_result.txt");
+                File.Delete(_WorkFolder + "\\ssh_logs.txt");
             }
             // The count logged is the number of folders kept, worked out before deletion. It is
             // not a new listing of the folder.
