@@ -455,12 +455,16 @@ namespace SSH
                 SpriteManager.Draw(spritePairName, position, hitBoxSourceRectangle, color,
                     0, Vector2.Zero, 1, SpriteEffects.FlipHorizontally | SpriteEffects.FlipVertically, 1);
         }
+
+        private Texture2D hitBoxTexture;
         public void DrawHitBoxByData(GraphicsDevice g, Vector2 position, Color color)
         {
             if (hitBoxDatas != null)
             {
-                // Builds a new texture on every call.
-                Texture2D hitBoxTexture = new Texture2D(g,frameWidth,frameHeight);
+                // The texture is made on the first call, and again only when the frame size changes;
+                // other calls refill it.
+                if (hitBoxTexture == null || hitBoxTexture.Width != frameWidth || hitBoxTexture.Height != frameHeight)
+                    hitBoxTexture = new Texture2D(g,frameWidth,frameHeight);
                 hitBoxTexture.SetData(hitBoxColorData);
                 hitBoxTexture.SetData(hitBoxDatas[currentFrame]);
                 SpriteManager.Draw(hitBoxTexture, position, null, color,

@@ -402,10 +402,9 @@ namespace SSH
         public override string ToScriptFormat()
         {
             StringBuilder strBuilder = new StringBuilder();
-            // Writes type, name, tile x, tile y, then ",1,4" with the level appended directly with
-            // no comma between them.
+            // Writes type, name, tile x, tile y, then ",1,4" and the level, each its own field.
             strBuilder.Append("Bear,").Append(Name).Append(",")
-                      .Append(NearestTileCoords.X).Append(",").Append(NearestTileCoords.Y).Append(",1,4").Append(level);
+                      .Append(NearestTileCoords.X).Append(",").Append(NearestTileCoords.Y).Append(",1,4,").Append(level);
 
             return strBuilder.ToString();
         }

@@ -87,10 +87,10 @@ namespace SSH
                     availableSpaces[(int)helpFigureAvailability.X][(int)helpFigureAvailability.Y] = false;
                 }
             }
-            // queueRemoveList is never cleared in Update, so entries already removed are tried
-            // again each frame; removing an absent item from a LinkedList does nothing.
+            // queueRemoveList is emptied once its entries have left the waiting queue.
             foreach (CombatTextInstance t in queueRemoveList)
                 waitingQueue.Remove(t);
+            queueRemoveList.Clear();
         }
 
         public void Draw()

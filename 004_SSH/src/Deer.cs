@@ -199,7 +199,6 @@ namespace SSH
                     cooldownTime = 3.0f;
                     onCooldown = true;
                 }
-                AudioManager.Play("deerCharge");
             }
             else if (myState == DeerState.Walking)
             {
@@ -226,6 +225,8 @@ namespace SSH
                 {
                     snarlTime = 1.0f;
                     myState = DeerState.Attacking;
+                    // The charge sound plays once, as the charge starts.
+                    AudioManager.Play("deerCharge");
                 }
 
                 if (!hasSnarled)

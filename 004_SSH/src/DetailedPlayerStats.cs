@@ -12,10 +12,10 @@ namespace SSH {
 
         private static bool isLoaded = false;
         /// <summary>
-        /// Static, so every panel shares one timer. Each panel that calls Update adds time to it,
-        /// and they advance their buffs together.
+        /// Each panel keeps its own timer, so panels updated every frame advance their buffs
+        /// together, once a second.
         /// </summary>
-        private static float timing = 0f;
+        private float timing = 0f;
 
         /// <summary>
         /// Loads sprites associated with this DetailedPlayerStats, if they are not yet loaded.

@@ -59,20 +59,19 @@ namespace SSH
 
             else if (myDirection == Direction.Left)
             {
-                this.mySprite.FlipX = false;
+                this.mySprite.FlipX = true;
                 this.mySprite.FlipY = false;
                 this.mySprite.GoToFrame(1);
-                // Left adds to X and Right subtracts, the reverse of the usual screen axes. The
-                // sprite flips match that pairing.
-                location.X += velocity * Entity.timing;
+                // Left subtracts from X and is flipped, as UpLeft and DownLeft are.
+                location.X -= velocity * Entity.timing;
             }
 
             else if (myDirection == Direction.Right)
             {
-                this.mySprite.FlipX = true;
+                this.mySprite.FlipX = false;
                 this.mySprite.FlipY = false;
                 this.mySprite.GoToFrame(1);
-                location.X -= velocity * Entity.timing;
+                location.X += velocity * Entity.timing;
             }
 
             else if (myDirection == Direction.UpRight)

@@ -612,10 +612,9 @@ namespace SSH
             if (rectangleTarget.HasValue)
             {
                 Rectangle rect = rectangleTarget.Value;
-                // The rectangle is written as X, Y, Width, Height, but the filter reads the four
-                // values as two corners (x1, y1, x2, y2). A rectangle at 100,100 of size 50x50
-                // becomes the region 100..50, which no location can satisfy.
-                message = message + "|TGT:LOC:RECT=" + rect.X.ToString() + "," + rect.Y.ToString() + "," + rect.Width.ToString() + "," + rect.Height.ToString();
+                // The rectangle is written as its two corners (x1, y1, x2, y2), as the filter reads
+                // them: a rectangle at 100,100 of size 50x50 becomes the region 100..150.
+                message = message + "|TGT:LOC:RECT=" + rect.X.ToString() + "," + rect.Y.ToString() + "," + rect.Right.ToString() + "," + rect.Bottom.ToString();
             }
 
             if (circleTarget.HasValue)
@@ -999,11 +998,12 @@ namespace SSH
                     {
                         // This loops until the mover no longer overlaps this entity, stepping one
                         // unit at a time along the direction from this entity toward the screen
-                        // center (640, 360).
+                        // center (640, 360), or along (1,1) when this entity is on the center.
                         while (CollisionManager.CollisionCheck(otherEntity, this, false))
                         {
                             Vector2 screenCenter = new Vector2(640f, 360f);
                             push = screenCenter - ScreenOrigin;
+                            if (push == Vector2.Zero) push = new Vector2(1f);
                             push.Normalize();
                             otherEntity.location += push;
                         }
@@ -1211,9 +1211,8 @@ namespace SSH
 
         public void SetBuff(int buff, bool value, float? timeLeft, object tag)
         {
-            // The status text appears only when the buff is not already active. This happens even
-            // when value is false, so clearing an inactive buff still shows its name.
-            if (!this.HasBuff(buff))
+            // The status text appears only when an inactive buff is set active.
+            if (value && !this.HasBuff(buff))
             {
                 if (GameOptions.COMBAT_TEXT_SHOW_STATUS_MESSAGES)
                 {
@@ -1249,7 +1248,7 @@ namespace SSH
             
             statusBools[(int)buff] = value;
 
-            // A buff set with no time keeps its previous tag and gets a zero timer. Update never
+            // A buff set with no time still takes its tag and gets a zero timer. Update never
             // counts down a zero timer, so the buff lasts until it is cleared explicitly.
             if (value && timeLeft != null)
             {
@@ -1259,6 +1258,7 @@ namespace SSH
             }
             else
             {
+                if (value) statusTags[(int)buff] = tag;
                 statusTimers[(int)buff] = 0f;
             }
         }
@@ -1332,9 +1332,9 @@ namespace SSH
 
 		public virtual void decHp(float value)
 		{
-			// A hit that leaves hp exactly at 0 subtracts through the field and never calls Die.
-			// Only overkill goes through Hp = 0, which triggers the death.
-			if (Hp - value >= 0)hp -= value;
+			// A hit that leaves hp above 0 subtracts through the field; one that reaches 0 goes
+			// through Hp = 0, which triggers the death.
+			if (Hp - value > 0)hp -= value;
 			else Hp = 0;
 		}
 

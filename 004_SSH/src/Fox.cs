@@ -148,7 +148,7 @@ namespace SSH
 
             returnString.Append("Fox,").Append(this.Name).Append(",")
                             .Append(this.NearestTileCoords.X).Append(",")
-                            .Append(this.NearestTileCoords.Y).Append(",1,4").Append(this.level);
+                            .Append(this.NearestTileCoords.Y).Append(",1,4,").Append(this.level);
 
             return returnString.ToString();
         }

@@ -22,7 +22,8 @@ namespace SSH
         }
 
         private Direction throwDirection;
-        private float flyTime;
+        // Starts past zero, so an item that was never thrown does not take the bounce path.
+        private float flyTime = 2.0f;
         private bool isThrown = false;
 
         private bool isSwung;

@@ -159,9 +159,9 @@ namespace SSH
             {
                 chargeCooldown -= timing;
             }
-            // Setting chargeTime to zero ends the charge on the next Update, by way of the normal
-            // reset path.
-            if (HasBuff(BuffsDebuffs.Scared) || HasBuff(BuffsDebuffs.Stun))
+            // Setting chargeTime to zero ends a charge in progress on the next Update, by way of the
+            // normal reset path.
+            if (isCharging && (HasBuff(BuffsDebuffs.Scared) || HasBuff(BuffsDebuffs.Stun)))
             {
                 chargeTime = 0;
             }

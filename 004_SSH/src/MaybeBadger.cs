@@ -472,9 +472,9 @@ namespace SSH
                             {
                                 p.ScreenOrigin = ScreenOrigin;
                                 // Next(-100, 100) gives -100..99, so each axis lies in [-1, 0.99].
-                                // If both rolls are 0 the zero vector normalizes to NaN, and the
-                                // flung velocity becomes NaN.
+                                // If both rolls are 0 the player is flung straight down instead.
                                 playerVelocities[i] = new Vector2(RandomManagement.randomizer.Next(-100, 100) / 100.0f, RandomManagement.randomizer.Next(-100, 100) / 100.0f);
+                                if (playerVelocities[i] == Vector2.Zero) playerVelocities[i] = Vector2.UnitY;
                                 playerVelocities[i].Normalize();
                                 // This sets the fling speed to 500. Update takes 500 per second
                                 // off it, so each fling fades out over about one second, and while

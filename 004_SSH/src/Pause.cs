@@ -854,8 +854,9 @@ namespace SSH
             else if (buttonPressed == Buttons.B)
             {
                 // The potion is thrown only if the reticule is green, meaning more than 40 pixels
-                // from the character, as set in TargetingAction. Targeting is cleared either way.
-                if (myReticule.MyDisplayMode == Reticule.DisplayMode.Green)
+                // from the character, as set in TargetingAction, and its 15 Science can still be
+                // paid. Targeting is cleared either way.
+                if (myReticule.MyDisplayMode == Reticule.DisplayMode.Green && Science >= 15)
                 {
                     Science -= 15;
                     Attack potion = new OncologistHealingPotion(this, "OncologistPotion", AttackStartLocation8Way, FourWayFacing, myReticule.ScreenOrigin);
@@ -956,13 +957,13 @@ namespace SSH
             {
                 // Overflow becomes a Research charge when one is free. For example, restoring 3 at
                 // Science 85 gives 30 against a gap of 15, so Research goes up by 1 and Science
-                // becomes the leftover 15.
+                // becomes the leftover 15, at most 100.
                 if (research < 3)
                 {
                     research++;
 
                     amountOfMana = amountOfMana - dif;
-                    science = amountOfMana;
+                    science = Math.Min(amountOfMana, 100);
                 }
                 else
                 {

@@ -671,7 +671,7 @@ namespace SSH
                     myReticule.MyDisplayMode = Reticule.DisplayMode.None;
                     targetingButton = 0;
                     isSwinging = false;
-                    swingTime = 0;
+                    swingTime = 0.25f;
                     mySprite.GoToFrame(0);
                     mySprite.NumFrames = 4; // if stunlocked, idle
                 }
@@ -1458,18 +1458,16 @@ namespace SSH
                     if (!CollisionManager.CollisionCheck(droppedInterItem, elements, false))
                     {
                         myEM.AddEntity(droppedInterItem, true);
-                        // This clears the held item, not the equipped one; equippedItem keeps its
-                        // value after this drop.
-                        HeldItem = PickupItem.None;
-                        heldItemName = null;
+                        EquippedItem = EquipItem.None;
+                        equippedItemName = null;
                         JustDropped = true;
                     }
                 }
                 else // just the drag, please
                 {
                     myEM.AddEntity(droppedInterItem, true);
-                    HeldItem = PickupItem.None;
-                    heldItemName = null;
+                    EquippedItem = EquipItem.None;
+                    equippedItemName = null;
                     JustDropped = true;
                 }
             }

@@ -207,9 +207,8 @@ namespace SSH
         public override string ToScriptFormat()
         {
             StringBuilder outString = new StringBuilder();
-            // Appending 4 then level with no comma between them produces the two as one number,
-            // for example 4 and 3 become "43".
-            outString.Append("Porcupine,").Append(Name).Append(",").Append(NearestTileCoords.X).Append(",").Append(NearestTileCoords.Y).Append(",1,").Append(4).Append(level);
+            // 4 and the level are separate fields, for example "...,1,4,3".
+            outString.Append("Porcupine,").Append(Name).Append(",").Append(NearestTileCoords.X).Append(",").Append(NearestTileCoords.Y).Append(",1,").Append(4).Append(",").Append(level);
             
             return outString.ToString();
         }

@@ -114,11 +114,10 @@ namespace SSH
             {
                 //Find the one closest (Not necessarily the target)
                 float dist = 1000000;
-                // Picks the nearest stored location, including slots that were never filled and
-                // stay at the origin.
+                // Picks the nearest stored location of a player in the game.
                 for(int i = 0; i < 4; i++)
                 {
-                    if(dist > Vector2.Distance(this.Location, playerLoc[i]))
+                    if(myEM.GetPlayer(i) != null && dist > Vector2.Distance(this.Location, playerLoc[i]))
                     {
                         this.target = (PlayerIndex)i;
                         dist = Vector2.Distance(this.Location, playerLoc[i]);

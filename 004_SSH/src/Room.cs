@@ -162,10 +162,11 @@ namespace SSH
                 switch (verb)
                 {
                     case "ROOMINFO":
-                        // ROOMINFO does not resize tileGrid, so ROW lines and StitchTexture still
-                        // use the grid made by the constructor.
+                        // ROOMINFO makes a new, empty tileGrid of its size for the ROW lines and
+                        // StitchTexture.
                         RoomSizeX = (int)myReader.GetFloat(2);
                         RoomSizeY = (int)myReader.GetFloat(3);
+                        tileGrid = new int[RoomSizeX, RoomSizeY];
                         Left = (int)myReader.GetFloat(4);
                         Right = (int)myReader.GetFloat(5);
                         Up = (int)myReader.GetFloat(6);
@@ -174,9 +175,9 @@ namespace SSH
 
                     case "ROW":
                         int index = (int)myReader.GetFloat(1);
-                        // Loops RoomSizeY times over the first index, which is x, so this only
-                        // holds for square rooms; tile values start at field 2.
-                        for (int i = 0; i < RoomSizeY; i++)
+                        // Loops RoomSizeX times over the first index, which is x; tile values start
+                        // at field 2.
+                        for (int i = 0; i < RoomSizeX; i++)
                         {
                             tileGrid[i, index] = myReader.GetInt(i + 2);
                         }

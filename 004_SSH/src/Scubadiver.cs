@@ -308,8 +308,8 @@ namespace SSH
         /// <param name="amountOfMana">Amount of mana restored; each unit lowers pressure by 10.</param>
         public override void RestoreMana(int amountOfMana)
         {
-            // Example: restoring 3 lowers pressure by 30. The cooldown is cleared even if pressure
-            // stays above zero.
+            // Example: restoring 3 lowers pressure by 30. The cooldown and its time are cleared even
+            // if pressure stays above zero.
             curPressure -= amountOfMana * 10;
 
             if (curPressure < 0)
@@ -318,6 +318,7 @@ namespace SSH
             }
 
             onCooldown = false;
+            cooldownTime = 0;
         }
     }
 }

@@ -174,9 +174,8 @@ namespace SSH {
         /// <returns>The script line describing this enemy.</returns>
         public override string ToScriptFormat() {
             StringBuilder output = new StringBuilder();
-            // The level is appended straight after "1,4" with no comma between them, so level 3
-            // gives "...,1,43".
-            output.Append("Snake,").Append(this.Name).Append(",").Append(this.NearestTileCoords.X).Append(",").Append(this.NearestTileCoords.Y).Append(",1,4").Append(this.level);
+            // The level is its own field after "1,4", so level 3 gives "...,1,4,3".
+            output.Append("Snake,").Append(this.Name).Append(",").Append(this.NearestTileCoords.X).Append(",").Append(this.NearestTileCoords.Y).Append(",1,4,").Append(this.level);
             return output.ToString();
         }
         /// <summary>

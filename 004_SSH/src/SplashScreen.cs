@@ -80,8 +80,8 @@ namespace SSH
                     if (input.GamePads[i].IsConnected)
                     {
                         // A connected pad counts as unsigned when the signed-in list has no entry
-                        // beyond its index, or the entry at its index is null.
-                        if (Gamer.SignedInGamers.Count <= i + 1 || Gamer.SignedInGamers[i] == null)
+                        // at its index, or the entry at its index is null.
+                        if (Gamer.SignedInGamers.Count <= i || Gamer.SignedInGamers[i] == null)
                         {
                             playerNotSignedIn = true;
                         }

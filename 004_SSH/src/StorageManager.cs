@@ -76,14 +76,15 @@ namespace SSH {
             // Saving fails quietly until Update has received a device.
             if (hasDevice) {
                 try {
-                    StorageContainer myContainer = device.OpenContainer("SshPlayerData");
-                    string fullPath = Path.Combine(myContainer.Path, data.Name + ".sav");
-                    // FileMode.Create overwrites any earlier save for the same name.
-                    FileStream fs = File.Open(fullPath, FileMode.Create);
-                    XmlSerializer serializer = new XmlSerializer(typeof(PlayerData));
-                    serializer.Serialize(fs, data);
-                    fs.Close();
-                    myContainer.Dispose();
+                    // The container and the file are closed on every path, a failed write too.
+                    using (StorageContainer myContainer = device.OpenContainer("SshPlayerData")) {
+                        string fullPath = Path.Combine(myContainer.Path, data.Name + ".sav");
+                        // FileMode.Create overwrites any earlier save for the same name.
+                        using (FileStream fs = File.Open(fullPath, FileMode.Create)) {
+                            XmlSerializer serializer = new XmlSerializer(typeof(PlayerData));
+                            serializer.Serialize(fs, data);
+                        }
+                    }
                     return true;
                 }
                 catch{
@@ -101,18 +102,18 @@ namespace SSH {
         public static PlayerData? LoadPlayerData(string gamerTag) {
             if (hasDevice) {
                 try {
-
-                    StorageContainer myContainer = device.OpenContainer("SshPlayerData");
-                    string fullPath = Path.Combine(myContainer.Path, gamerTag + ".sav");
-                    // Opening a file that does not exist throws, so a player with no save gets
-                    // null.
-                    FileStream fs = File.Open(fullPath, FileMode.Open, FileAccess.Read);
-                    XmlSerializer serializer = new XmlSerializer(typeof(PlayerData));
-                    object o = serializer.Deserialize(fs);
-                    PlayerData loadedData = (PlayerData)o;
-                    fs.Close();
-                    myContainer.Dispose();
-                    return loadedData;
+                    // The container and the file are closed on every path, a missing or bad file too.
+                    using (StorageContainer myContainer = device.OpenContainer("SshPlayerData")) {
+                        string fullPath = Path.Combine(myContainer.Path, gamerTag + ".sav");
+                        // Opening a file that does not exist throws, so a player with no save gets
+                        // null.
+                        using (FileStream fs = File.Open(fullPath, FileMode.Open, FileAccess.Read)) {
+                            XmlSerializer serializer = new XmlSerializer(typeof(PlayerData));
+                            object o = serializer.Deserialize(fs);
+                            PlayerData loadedData = (PlayerData)o;
+                            return loadedData;
+                        }
+                    }
                 }
                 catch {
                     // Any failure, including a missing file or bad XML, gives null; callers cannot
@@ -129,14 +130,12 @@ namespace SSH {
         /// <param name="gameTime"></param>
         public static void Update(GameTime gameTime) {
             if (result != null) {
-                // Runs only once: after hasDevice is set, later completions are ignored and a
-                // second selector result is never read.
+                // Each selector result is read once. A device is chosen only when the selector
+                // returns one; if the user cancels, StartSetDevice can ask again.
                 if (result.IsCompleted && !hasDevice) {
-                    // The selector can return null if the user cancels, yet hasDevice is still set
-                    // to true. Save and load then fail inside their try blocks and return false or
-                    // null.
                     device = Guide.EndShowStorageDeviceSelector(result);
-                    hasDevice = true;
+                    hasDevice = device != null;
+                    result = null;
                 }
             }
         }

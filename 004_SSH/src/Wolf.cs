@@ -179,8 +179,8 @@ namespace SSH
                     location += moveDirection * calculatedMoveSpeed * timing;
                     facing = Get4WayDirection(moveDirection);
                     // The check requires attackDelayTime <= 0. Once Attack switches to Attacking
-                    // the delay is not reset until the bite ends. The loop keeps running, though,
-                    // and can re-target another in-range player in the same frame.
+                    // the delay is not reset until the bite ends, so the loop stops at the first
+                    // player bitten.
                     for (int i = 0; i < 4; i++)
                     {
                         if (Vector2.Distance(ScreenOrigin, playerLoc[i])
@@ -189,6 +189,7 @@ namespace SSH
                         {
                             target = (PlayerIndex)i;
                             Attack(Get4WayDirection(FollowDirection(1)));
+                            break;
                         }
                     }
                     // This can go far negative while the wolf is just chasing. It only matters

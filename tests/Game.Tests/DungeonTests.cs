@@ -29,6 +29,7 @@ namespace Game.Tests
         static Dungeon DungeonOf(PlayGame play) { return (Dungeon)GameFixture.Field(play, "dungeon"); }
         static int Room(PlayGame play) { return (int)GameFixture.Field(DungeonOf(play), "currentRoomID"); }
         static T Get<T>(PlayGame play, string name) where T : Entity { return (T)Entities(play).getEntity(name); }
+        static Room RoomOf(PlayGame play, int id) { return ((LinkedList<Room>)GameFixture.Field(DungeonOf(play), "rooms")).Single(r => r.ID == id); }
         static bool IsOpen(Door door) { return (bool)GameFixture.Field(door, "isOpen"); }
 
         [Fact]
@@ -75,8 +76,14 @@ namespace Game.Tests
         public void ARoomKeepsItsEntitiesWhenEnteredAgain()
         {
             PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
+            game.Press(Keys.Up, Keys.Down, Keys.Right, Keys.Left);
+            // Leaving a room saves each enemy as kind, name, tile x, tile y, 1, 4, level.
+            foreach (var saved in new[] { Tuple.Create(4, "Snake"), Tuple.Create(4, "Fox"), Tuple.Create(3, "Bear"), Tuple.Create(3, "Porcupine") })
+            {
+                string line = ((LinkedList<string>)GameFixture.Field(RoomOf(play, saved.Item1), "myEntityScripts")).Single(l => l.StartsWith(saved.Item2 + ","));
+                Assert.Equal(new[] { "1", "4", "1" }, line.Split(',').Skip(4));
+            }
             game.Press(Keys.Right);
-            game.Press(Keys.Left, Keys.Right);
             Assert.NotNull(Get<Bear>(play, "bear1"));
             Assert.NotNull(Get<Porcupine>(play, "porcupine1"));
             Assert.NotNull(Get<Door>(play, "keydoor1"));
@@ -124,6 +131,65 @@ namespace Game.Tests
             game.Press(Keys.K);
             Assert.True(game.Until(() => rabbit.HasBuff(BuffsDebuffs.Sticky), 3));
             Assert.True(rabbit.Hp < before);
+            // A hit of exactly its remaining health kills it, and its death gives the player XP.
+            int xp = (int)GameFixture.Field(player, "experience");
+            rabbit.decHp(rabbit.Hp);
+            Assert.True((int)GameFixture.Field(player, "experience") > xp);
+        }
+
+        [Fact]
+        public void AHitRabbitChasesTheLonePlayerAndNoEmptySlot()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
+            PlayerCharacter player = Entities(play).GetPlayer(0);
+            player.Location = new Vector2(900, 600);
+            var rabbit = new Rabbit("chaser", new Vector2(300, 150));
+            Entities(play).AddEntity(rabbit);
+            game.Frames(2);
+            rabbit.decHp(1);
+            float before = Vector2.Distance(rabbit.Location, player.Location);
+            game.Frames(60);
+            Assert.True(Vector2.Distance(rabbit.Location, player.Location) < before);
+        }
+
+        [Fact]
+        public void EnemySpinesFlyTheWayTheyFace()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
+            Vector2 start = new Vector2(640, 200);
+            var left = new EnemyProjectile("spineLeft", start, 100, 1, DamageType.Physical, 2.0, Direction.Left, new AnimatedSprite(true, false, true, 3, 20, 1f, "PorcSpike"));
+            var right = new EnemyProjectile("spineRight", start, 100, 1, DamageType.Physical, 2.0, Direction.Right, new AnimatedSprite(true, false, true, 3, 20, 1f, "PorcSpike"));
+            Entities(play).AddEntity(left);
+            Entities(play).AddEntity(right);
+            game.Frames(10);
+            Assert.True(left.Location.X < start.X);
+            Assert.True(right.Location.X > start.X);
+        }
+
+        [Fact]
+        public void ALumberjacksChargeAfterAStunLastsBeyondOneFrame()
+        {
+            PlayGame play = Enter("Meadow", PlayerClass.Lumberjack);
+            PlayerCharacter player = Entities(play).GetPlayer(0);
+            player.SetBuff(BuffsDebuffs.Stun, true, 0.1f, null);
+            Assert.True(game.Until(() => !player.HasBuff(BuffsDebuffs.Stun), 3));
+            game.Press(Keys.J);
+            Assert.True((bool)GameFixture.Field(player, "isCharging"));
+        }
+
+        [Fact]
+        public void ARoomScriptMayGiveAWiderRoomThanTheDefault()
+        {
+            string file = "Content/Scripts/Maps/WideTestRoom.txt";
+            System.IO.File.WriteAllText(file, "RoomInfo,9,20,18,0,0,0,0\nRow,0," + string.Join(",", Enumerable.Repeat("2", 20)) + "\n");
+            try
+            {
+                var room = new Room(9);
+                room.Initialize("WideTestRoom");
+                Assert.Equal(2, room.tileAt(19, 0));
+                Assert.Equal(0, room.tileAt(19, 17));
+            }
+            finally { System.IO.File.Delete(file); }
         }
 
         [Fact]
