@@ -121,7 +121,7 @@ namespace Tools.Tests
         }
 
         [Fact]
-        public void LimitRemoteFolderGivesUpWhenTheMarkerNeverAppears()
+        public async System.Threading.Tasks.Task LimitRemoteFolderGivesUpWhenTheMarkerNeverAppears()
         {
             string remote = Remote("nomarker");
             Directory.CreateDirectory(remote + "/old");
@@ -134,8 +134,8 @@ namespace Tools.Tests
             try
             {
                 var call = System.Threading.Tasks.Task.Run(() => ssh.LimitRemoteFolder(Path.GetFileName(remote), 1));
-                Assert.True(call.Wait(60000));
-                Assert.False(call.Result);
+                Assert.Same(call, await System.Threading.Tasks.Task.WhenAny(call, System.Threading.Tasks.Task.Delay(60000)));
+                Assert.False(await call);
             }
             finally { Shell("chmod 755 " + Home); }
         }
