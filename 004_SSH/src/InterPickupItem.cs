@@ -22,7 +22,8 @@ namespace SSH
         }
 
         private Direction throwDirection;
-        // Starts past zero, so an item that was never thrown does not take the bounce path.
+        // Starts past zero and is replaced by StartThrow before any throw, so an item that was never
+        // thrown does not take the bounce path.
         private float flyTime = 2.0f;
         private bool isThrown = false;
 
@@ -51,9 +52,6 @@ namespace SSH
                     break;
                 case "STONE":
                     this.itemType = PickupItem.Stone;
-                    // This value is replaced by StartThrow before any throw, but while not thrown
-                    // it keeps the bounce check further down from firing on every frame.
-                    flyTime = 2.0f;
                     break;
                 case "TRIDENT":
                     this.itemType = PickupItem.Trident;

@@ -157,8 +157,8 @@ namespace Game.Tests
         {
             PlayGame play = Enter("Meadow", PlayerClass.Beekeeper);
             Vector2 start = new Vector2(640, 200);
-            var left = new EnemyProjectile("spineLeft", start, 100, 1, DamageType.Physical, 2.0, Direction.Left, new AnimatedSprite(true, false, true, 3, 20, 1f, "PorcSpike"));
-            var right = new EnemyProjectile("spineRight", start, 100, 1, DamageType.Physical, 2.0, Direction.Right, new AnimatedSprite(true, false, true, 3, 20, 1f, "PorcSpike"));
+            Func<Direction, EnemyProjectile> spine = way => new EnemyProjectile("spine" + way, start, 100, 1, DamageType.Physical, 2.0, way, new AnimatedSprite(true, false, true, 3, 20, 1f, "PorcSpike"));
+            EnemyProjectile left = spine(Direction.Left), right = spine(Direction.Right);
             Entities(play).AddEntity(left);
             Entities(play).AddEntity(right);
             game.Frames(10);

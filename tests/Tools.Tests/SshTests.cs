@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Tools.Tests
@@ -111,7 +112,8 @@ namespace Tools.Tests
         {
             string remote = Remote("limit1251");
             // "старая" in windows-1251, older than "new"
-            Shell("mkdir " + remote + "/$'\\xf1\\xf2\\xe0\\xf0\\xe0\\xff' " + remote + "/new && touch -d '-2 hours' " + remote + "/$'\\xf1\\xf2\\xe0\\xf0\\xe0\\xff' && chown -R sshtest " + remote);
+            string old = remote + "/$'\\xf1\\xf2\\xe0\\xf0\\xe0\\xff'";
+            Shell("mkdir " + old + " " + remote + "/new && touch -d '-2 hours' " + old + " && chown -R sshtest " + remote);
             var ssh = Server();
             ssh.Encoding = "windows-1251";
             string name = Path.GetFileName(remote);
@@ -121,7 +123,7 @@ namespace Tools.Tests
         }
 
         [Fact]
-        public async System.Threading.Tasks.Task LimitRemoteFolderGivesUpWhenTheMarkerNeverAppears()
+        public async Task LimitRemoteFolderGivesUpWhenTheMarkerNeverAppears()
         {
             string remote = Remote("nomarker");
             Directory.CreateDirectory(remote + "/old");
@@ -133,8 +135,8 @@ namespace Tools.Tests
             Shell("chmod 555 " + Home);
             try
             {
-                var call = System.Threading.Tasks.Task.Run(() => ssh.LimitRemoteFolder(Path.GetFileName(remote), 1));
-                Assert.Same(call, await System.Threading.Tasks.Task.WhenAny(call, System.Threading.Tasks.Task.Delay(60000)));
+                var call = Task.Run(() => ssh.LimitRemoteFolder(Path.GetFileName(remote), 1));
+                Assert.Same(call, await Task.WhenAny(call, Task.Delay(60000)));
                 Assert.False(await call);
             }
             finally { Shell("chmod 755 " + Home); }
