@@ -92,7 +92,7 @@ namespace LibVars
         catch (Exception e)
         {
           result = false;
-          LastError = e.Message.ToString();
+          LastError = e.Message;
         }
       }
 
@@ -204,15 +204,15 @@ namespace LibVars
             foreach (Match m in match)
             {
               // Strips the two-character "[#" and "#]" markers, e.g. "[#Path#]" gives "Path".
-              string s = m.Value.Remove(0, 2);
-              s = s.Remove(s.Length - 2);
+              string name = m.Value.Remove(0, 2);
+              name = name.Remove(name.Length - 2);
 
-              if (!Vars.ContainsKey(s)) continue;
+              if (!Vars.ContainsKey(name)) continue;
 
               if (Replacement.ContainsKey(pair.Key))
-                Replacement[pair.Key] = Replacement[pair.Key].Replace(m.Value, Vars[s].Value);
+                Replacement[pair.Key] = Replacement[pair.Key].Replace(m.Value, Vars[name].Value);
               else
-                Replacement.Add(pair.Key, pair.Value.Value.Replace(m.Value, Vars[s].Value));
+                Replacement.Add(pair.Key, pair.Value.Value.Replace(m.Value, Vars[name].Value));
             }
           }
         }
@@ -242,7 +242,7 @@ namespace LibVars
         catch (Exception e)
         {
           result = false;
-          LastError = e.Message.ToString();
+          LastError = e.Message;
         }
 
         if (result)
@@ -254,12 +254,12 @@ namespace LibVars
           {
             foreach (Match m in match)
             {
-              string S = m.Value.Remove(0, 2);
-              S = S.Remove(S.Length - 2);
+              string name = m.Value.Remove(0, 2);
+              name = name.Remove(name.Length - 2);
 
               // Each match replaces every occurrence of that placeholder in the text, so repeated
               // matches of the same name find nothing left to replace.
-              if (Vars.ContainsKey(S)) s = s.Replace(m.Value, Vars[S].Value);
+              if (Vars.ContainsKey(name)) s = s.Replace(m.Value, Vars[name].Value);
             }
           }
 
