@@ -194,8 +194,8 @@ namespace SSH
             }
         }
 
-        public AnimatedSprite(bool isPlaying, bool isLooping, bool allowLoop, int numFrames, int? frameWidth, float frameRate, string spritepairName)
-            : this(isPlaying, isLooping, allowLoop, numFrames, frameWidth, frameRate, spritepairName, false, false)
+        public AnimatedSprite(bool isStatic, bool loop, bool hasHitBox, int numFrames, int? frameWidth, float fps, string spritePairName)
+            : this(isStatic, loop, hasHitBox, numFrames, frameWidth, fps, spritePairName, false, false)
         {
         }
 

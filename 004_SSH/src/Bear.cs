@@ -87,18 +87,18 @@ namespace SSH
             // The sprite pairs must be registered before the sprite below names "BearSleep".
             if (!isLoaded) { LoadSprites(); }
 
-            mySprite = new AnimatedSprite(isPlaying: false,
-                                       isLooping: true,
-                                       allowLoop: true,
+            mySprite = new AnimatedSprite(isStatic: false,
+                                       loop: true,
+                                       hasHitBox: true,
                                        numFrames: 1,
                                        frameWidth: 80,
-                                       frameRate: 10,
-                                       spritepairName: "BearSleep");
+                                       fps: 10,
+                                       spritePairName: "BearSleep");
         }
 
         /// <summary>
         /// Registers every bear and slash sprite pair by name; the names here must match the
-        /// spritepairName strings used in Update and Think.
+        /// spritePairName strings used in Update and Think.
         /// </summary>
         public static void LoadSprites()
         {
@@ -139,13 +139,13 @@ namespace SSH
 
                     // The frame count tells which sprite is loaded: 4 means walking, 1 means
                     // sleeping, so a new sprite is only made when the state changes.
-                    if (mySprite.NumFrames != 4) mySprite = new AnimatedSprite(isPlaying: false,
-                                                                    isLooping: true,
-                                                                    allowLoop: true,
+                    if (mySprite.NumFrames != 4) mySprite = new AnimatedSprite(isStatic: false,
+                                                                    loop: true,
+                                                                    hasHitBox: true,
                                                                     numFrames: 4,
                                                                     frameWidth: 80,
-                                                                    frameRate: 10,
-                                                                    spritepairName: "BearWalkDown");
+                                                                    fps: 10,
+                                                                    spritePairName: "BearWalkDown");
 
                     // Down uses the "Up" sheet and Up the "Down" sheet, so the art names are
                     // crossed with Facing; left reuses the right sheet mirrored.
@@ -159,13 +159,13 @@ namespace SSH
                     // Unlike Think, these wake checks ignore minDownTime, so damage or the Scared
                     // buff wakes the bear even mid-rest.
                     if (mySprite.NumFrames != 1)
-                        mySprite = new AnimatedSprite(isPlaying: false,
-                                                      isLooping: true,
-                                                      allowLoop: true,
+                        mySprite = new AnimatedSprite(isStatic: false,
+                                                      loop: true,
+                                                      hasHitBox: true,
                                                       numFrames: 1,
                                                       frameWidth: 80,
-                                                      frameRate: 10,
-                                                      spritepairName: "BearSleep");
+                                                      fps: 10,
+                                                      spritePairName: "BearSleep");
 
                     // Compares against prevHealth from the previous Think; Update runs base.Update
                     // first, so damage taken there counts.
@@ -244,94 +244,94 @@ namespace SSH
                             // the slash flipped both ways.
                             switch (FourWayFacing)
                             {
-                                case Direction.Up: { mySprite = new AnimatedSprite(isPlaying: false,
-                                                                                isLooping: false,
-                                                                                allowLoop: true,
+                                case Direction.Up: { mySprite = new AnimatedSprite(isStatic: false,
+                                                                                loop: false,
+                                                                                hasHitBox: true,
                                                                                 numFrames: 4,
                                                                                 frameWidth: 80,
-                                                                                frameRate: 5,
-                                                                                spritepairName: "BearAtkDown");
-                                                         AnimatedSprite bGraphic = new AnimatedSprite(isPlaying: false,
-                                                                                                      isLooping: false,
-                                                                                                      allowLoop: true,
+                                                                                fps: 5,
+                                                                                spritePairName: "BearAtkDown");
+                                                         AnimatedSprite bGraphic = new AnimatedSprite(isStatic: false,
+                                                                                                      loop: false,
+                                                                                                      hasHitBox: true,
                                                                                                       numFrames: 3,
                                                                                                       frameWidth: 100,
-                                                                                                      frameRate: 3,
-                                                                                                      spritepairName: "SlashDown");
+                                                                                                      fps: 3,
+                                                                                                      spritePairName: "SlashDown");
                                                          // The attack object is placed by ScreenOrigin plus
                                                          // an offset that sets the slash beside the bear for
                                                          // this facing; the offsets differ per case and are
                                                          // tuned to the art.
                                                          EnemyAttack sAt = new EnemyAttack("bearAtk", Vector2.Zero, calculatedAtk, DamageType.Physical, .75, Facing, bGraphic);
                                                          sAt.ScreenOrigin = ScreenOrigin + new Vector2(-10f, 20f); myEM.AddEntity(sAt); break; }
-                                case Direction.Right: { mySprite = new AnimatedSprite(isPlaying: false,
-                                                                                isLooping: false,
-                                                                                allowLoop: true,
+                                case Direction.Right: { mySprite = new AnimatedSprite(isStatic: false,
+                                                                                loop: false,
+                                                                                hasHitBox: true,
                                                                                 numFrames: 4,
                                                                                 frameWidth: 80,
-                                                                                frameRate: 5,
-                                                                                spritepairName: "BearAtkRight");
-                                                         AnimatedSprite bGraphic = new AnimatedSprite(isPlaying: false,
-                                                                                                      isLooping: false,
-                                                                                                      allowLoop: true,
+                                                                                fps: 5,
+                                                                                spritePairName: "BearAtkRight");
+                                                         AnimatedSprite bGraphic = new AnimatedSprite(isStatic: false,
+                                                                                                      loop: false,
+                                                                                                      hasHitBox: true,
                                                                                                       numFrames: 3,
                                                                                                       frameWidth: 40,
-                                                                                                      frameRate: 3,
-                                                                                                      spritepairName: "SlashRight");
+                                                                                                      fps: 3,
+                                                                                                      spritePairName: "SlashRight");
                                                          EnemyAttack sAt = new EnemyAttack("bearAtk", Vector2.Zero, calculatedAtk, DamageType.Physical, .75, Facing, bGraphic);
                                                          sAt.ScreenOrigin = ScreenOrigin + new Vector2(60, -30f); myEM.AddEntity(sAt); break; }
-                                case Direction.Left: { mySprite = new AnimatedSprite(isPlaying: false,
-                                                                                isLooping: false,
-                                                                                allowLoop: true,
+                                case Direction.Left: { mySprite = new AnimatedSprite(isStatic: false,
+                                                                                loop: false,
+                                                                                hasHitBox: true,
                                                                                 numFrames: 4,
                                                                                 frameWidth: 80,
-                                                                                frameRate: 5,
-                                                                                spritepairName: "BearAtkRight");
-                                                         AnimatedSprite bGraphic = new AnimatedSprite(isPlaying: false,
-                                                                                                      isLooping: false,
-                                                                                                      allowLoop: true,
+                                                                                fps: 5,
+                                                                                spritePairName: "BearAtkRight");
+                                                         AnimatedSprite bGraphic = new AnimatedSprite(isStatic: false,
+                                                                                                      loop: false,
+                                                                                                      hasHitBox: true,
                                                                                                       numFrames: 3,
                                                                                                       frameWidth: 40,
-                                                                                                      frameRate: 3,
-                                                                                                      spritepairName: "SlashRight");
+                                                                                                      fps: 3,
+                                                                                                      spritePairName: "SlashRight");
                                                          // Left reuses the right-facing swipe and slash art,
                                                          // mirrored.
                                                          mySprite.FlipX = true; bGraphic.FlipX = true;
                                                          EnemyAttack sAt = new EnemyAttack("bearAtk", Vector2.Zero, calculatedAtk, DamageType.Physical, .75, Facing, bGraphic);
                                                          sAt.ScreenOrigin = ScreenOrigin + new Vector2(0, -30f); myEM.AddEntity(sAt); break; }
-                                case Direction.Down: { mySprite = new AnimatedSprite(isPlaying: false,
-                                                                                isLooping: false,
-                                                                                allowLoop: true,
+                                case Direction.Down: { mySprite = new AnimatedSprite(isStatic: false,
+                                                                                loop: false,
+                                                                                hasHitBox: true,
                                                                                 numFrames: 4,
                                                                                 frameWidth: 80,
-                                                                                frameRate: 5,
-                                                                                spritepairName: "BearAtkUp");
-                                                         AnimatedSprite bGraphic = new AnimatedSprite(isPlaying: false,
-                                                                                                      isLooping: false,
-                                                                                                      allowLoop: true,
+                                                                                fps: 5,
+                                                                                spritePairName: "BearAtkUp");
+                                                         AnimatedSprite bGraphic = new AnimatedSprite(isStatic: false,
+                                                                                                      loop: false,
+                                                                                                      hasHitBox: true,
                                                                                                       numFrames: 3,
                                                                                                       frameWidth: 100,
-                                                                                                      frameRate: 3,
-                                                                                                      spritepairName: "SlashDown");
+                                                                                                      fps: 3,
+                                                                                                      spritePairName: "SlashDown");
                                                          bGraphic.FlipY = true; bGraphic.FlipX = true;
                                                          EnemyAttack sAt = new EnemyAttack("bearAtk", Vector2.Zero, calculatedAtk, DamageType.Physical, .75, Facing, bGraphic);
                                                          sAt.ScreenOrigin = ScreenOrigin + new Vector2(0, -50f); myEM.AddEntity(sAt); break; }
                                 // Center has no proper art, so it uses the down-swipe pose and
                                 // slash almost on the bear.
-                                case Direction.Center: { mySprite = new AnimatedSprite(isPlaying: false,
-                                                                                isLooping: false,
-                                                                                allowLoop: true,
+                                case Direction.Center: { mySprite = new AnimatedSprite(isStatic: false,
+                                                                                loop: false,
+                                                                                hasHitBox: true,
                                                                                 numFrames: 4,
                                                                                 frameWidth: 80,
-                                                                                frameRate: 5,
-                                                                                spritepairName: "BearAtkDown");
-                                                         AnimatedSprite bGraphic = new AnimatedSprite(isPlaying: false,
-                                                                                                      isLooping: false,
-                                                                                                      allowLoop: true,
+                                                                                fps: 5,
+                                                                                spritePairName: "BearAtkDown");
+                                                         AnimatedSprite bGraphic = new AnimatedSprite(isStatic: false,
+                                                                                                      loop: false,
+                                                                                                      hasHitBox: true,
                                                                                                       numFrames: 3,
                                                                                                       frameWidth: 100,
-                                                                                                      frameRate: 3,
-                                                                                                      spritepairName: "SlashDown");
+                                                                                                      fps: 3,
+                                                                                                      spritePairName: "SlashDown");
                                                          EnemyAttack sAt = new EnemyAttack("bearAtk", Vector2.Zero, calculatedAtk, DamageType.Physical, .75, Facing, bGraphic);
                                                          sAt.ScreenOrigin = ScreenOrigin + new Vector2(0f, 1f); myEM.AddEntity(sAt); break; }
                             }
@@ -381,13 +381,13 @@ namespace SSH
                     attackTime = 1;
                     // Returns to the walk sprite; Update then sets the sheet and flip for the
                     // current facing.
-                    mySprite = new AnimatedSprite(isPlaying: false,
-                                                  isLooping: true,
-                                                  allowLoop: true,
+                    mySprite = new AnimatedSprite(isStatic: false,
+                                                  loop: true,
+                                                  hasHitBox: true,
                                                   numFrames: 4,
                                                   frameWidth: 80,
-                                                  frameRate: 10,
-                                                  spritepairName: "BearWalkDown");
+                                                  fps: 10,
+                                                  spritePairName: "BearWalkDown");
                 }
             }
             // Taken after every Think, asleep or not, so a hit is only seen as a drop against the

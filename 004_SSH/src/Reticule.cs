@@ -61,20 +61,20 @@ namespace SSH
             {
                 LoadSprites();
             }
-            baseSprite = new AnimatedSprite(isPlaying: false,
-                                            isLooping: true,
-                                            allowLoop: false,
+            baseSprite = new AnimatedSprite(isStatic: false,
+                                            loop: true,
+                                            hasHitBox: false,
                                             numFrames: 4,
                                             frameWidth: 40,
-                                            frameRate: 10,
-                                            spritepairName: "ReticuleBase");
-            topSprite = new AnimatedSprite(isPlaying: false,
-                                           isLooping: true,
-                                           allowLoop: false,
+                                            fps: 10,
+                                            spritePairName: "ReticuleBase");
+            topSprite = new AnimatedSprite(isStatic: false,
+                                           loop: true,
+                                           hasHitBox: false,
                                            numFrames: 4,
                                            frameWidth: 40,
-                                           frameRate: 10,
-                                           spritepairName: "ReticuleGreen");
+                                           fps: 10,
+                                           spritePairName: "ReticuleGreen");
             
         }
 
