@@ -36,11 +36,6 @@ namespace SSH
         public const int GAME_SCREEN_RESOLUTION_Y = 720;
 
         /// <summary>
-        /// The window size under the names the HUD code reads.
-        /// </summary>
-        public const int GAME_SCREEN_WIDTH = GAME_SCREEN_RESOLUTION_X, GAME_SCREEN_HEIGHT = GAME_SCREEN_RESOLUTION_Y;
-
-        /// <summary>
         /// The largest/front depth value for HUD elements.
         /// </summary>
         public const float GAME_SCREEN_HUD_DEPTH_MAX = 1f;
@@ -49,11 +44,6 @@ namespace SSH
         /// The smallest/back depth value for HUD elements.
         /// </summary>
         public const float GAME_SCREEN_HUD_DEPTH_MIN = 0.8f;
-
-        /// <summary>
-        /// The depth the player HUD draws at; its parts sit just behind it.
-        /// </summary>
-        public const float HUD_LAYER = GAME_SCREEN_HUD_DEPTH_MAX;
 
         /// <summary>
         /// For black bar

@@ -340,8 +340,8 @@ namespace SSH
 
             // The inner bar is drawn at a lower layer depth than the outer frame. Under the
             // layer-depth sort, this decides which of the two overlapping pieces shows on top.
-            SpriteManager.Draw("HpBarOuter", hpBarLocation, null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.HUD_LAYER - 0.01f);
-            SpriteManager.Draw("HpBarInner", hpBarLocation, innerHpRect, Color.White, 0f, Vector2.Zero, Vector2.One, SpriteEffects.None, GameOptions.HUD_LAYER - 0.02f);
+            SpriteManager.Draw("HpBarOuter", hpBarLocation, null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.01f);
+            SpriteManager.Draw("HpBarInner", hpBarLocation, innerHpRect, Color.White, 0f, Vector2.Zero, Vector2.One, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.02f);
 
             SpriteManager.DrawString("Tahoma", "HP: " + currentHP + " / " + totalHP, playerHPLocation, Color.White);
             SpriteManager.DrawString("Tahoma", playerName, playerNameLoc, Color.Orange);
@@ -353,40 +353,40 @@ namespace SSH
                     // Half the text width, used so the "nest/live" count is centred on x = 162 of
                     // the panel.
                     int beeStrLength = (int)PlayerHud.beeFont.MeasureString(NestBees.ToString() + "/" + LiveBees.ToString()).X / 2;
-                    PlayerHud.beeFont.DrawString(NestBees.ToString() + "/" + LiveBees.ToString(), playerStatsLocation + new Vector2(162 - beeStrLength, 235), GameOptions.HUD_LAYER - 0.1f);
+                    PlayerHud.beeFont.DrawString(NestBees.ToString() + "/" + LiveBees.ToString(), playerStatsLocation + new Vector2(162 - beeStrLength, 235), GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.1f);
                     break;
                 case PlayerClass.Lumberjack:
                     SpriteManager.Draw("LumberjackXsymbol", playerStatsLocation + new Vector2(-5, 200));
                     // Each button is drawn in three layers at the same spot: the symbol, the
                     // animated fill above the layer offset of the gray circle, and the gray
                     // circle. All three must keep the same position to stay aligned.
-                    xSprite.Draw(playerStatsLocation + new Vector2(-5, 200), null, Color.White, 0f, Vector2.Zero, 1f, GameOptions.HUD_LAYER - 0.01f);
-                    SpriteManager.Draw("LumberjackGrayButton", playerStatsLocation + new Vector2(-5, 200), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.HUD_LAYER - 0.02f);
+                    xSprite.Draw(playerStatsLocation + new Vector2(-5, 200), null, Color.White, 0f, Vector2.Zero, 1f, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.01f);
+                    SpriteManager.Draw("LumberjackGrayButton", playerStatsLocation + new Vector2(-5, 200), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.02f);
 
                     SpriteManager.Draw("LumberjackAsymbol", playerStatsLocation + new Vector2(80, 220));
-                    aSprite.Draw(playerStatsLocation + new Vector2(80, 220), null, Color.White, 0f, Vector2.Zero, 1f, GameOptions.HUD_LAYER - 0.01f);
-                    SpriteManager.Draw("LumberjackGrayButton", playerStatsLocation + new Vector2(80, 220), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.HUD_LAYER - 0.02f);
+                    aSprite.Draw(playerStatsLocation + new Vector2(80, 220), null, Color.White, 0f, Vector2.Zero, 1f, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.01f);
+                    SpriteManager.Draw("LumberjackGrayButton", playerStatsLocation + new Vector2(80, 220), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.02f);
 
                     SpriteManager.Draw("LumberjackBsymbol", playerStatsLocation + new Vector2(165, 200));
-                    bSprite.Draw(playerStatsLocation + new Vector2(165, 200), null, Color.White, 0f, Vector2.Zero, 1f, GameOptions.HUD_LAYER - 0.01f);
-                    SpriteManager.Draw("LumberjackGrayButton", playerStatsLocation + new Vector2(165, 200), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.HUD_LAYER - 0.02f);
+                    bSprite.Draw(playerStatsLocation + new Vector2(165, 200), null, Color.White, 0f, Vector2.Zero, 1f, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.01f);
+                    SpriteManager.Draw("LumberjackGrayButton", playerStatsLocation + new Vector2(165, 200), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.02f);
 
                     if (yodel)
                     {
                         // The alpha follows |sin| and stays between 0 and 1, so the yodel rings
                         // fade in and out while the yodel is available.
                         Color pulseColor = new Color(Color.White, (float)Math.Abs(Math.Sin(yodelPulse)));
-                        SpriteManager.Draw("LumberjackYodelCircle", playerStatsLocation + new Vector2(-12, 193), null, pulseColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.HUD_LAYER - 0.05f);
-                        SpriteManager.Draw("LumberjackYodelCircle", playerStatsLocation + new Vector2(73, 213), null, pulseColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.HUD_LAYER - 0.05f);
-                        SpriteManager.Draw("LumberjackYodelCircle", playerStatsLocation + new Vector2(158, 193), null, pulseColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.HUD_LAYER - 0.05f);
+                        SpriteManager.Draw("LumberjackYodelCircle", playerStatsLocation + new Vector2(-12, 193), null, pulseColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.05f);
+                        SpriteManager.Draw("LumberjackYodelCircle", playerStatsLocation + new Vector2(73, 213), null, pulseColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.05f);
+                        SpriteManager.Draw("LumberjackYodelCircle", playerStatsLocation + new Vector2(158, 193), null, pulseColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.05f);
                     }
                     break;
                 case PlayerClass.Oncologist:
-                    SpriteManager.Draw("OncologistScience", new Vector2(playerStatsLocation.X, playerStatsLocation.Y + 200), new Rectangle(0, 0, 120, 120), Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.HUD_LAYER - 0.01f);
+                    SpriteManager.Draw("OncologistScience", new Vector2(playerStatsLocation.X, playerStatsLocation.Y + 200), new Rectangle(0, 0, 120, 120), Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.01f);
                     // The needle is the second 120 px cell of the sheet and rotates about (60,
                     // 85). For example, a science value of 53 gives 0 degrees, 100 gives about
                     // 34.8 degrees, and 0 gives about -39.2 degrees.
-                    SpriteManager.Draw("OncologistScience", new Vector2(playerStatsLocation.X + 60, playerStatsLocation.Y + 285), new Rectangle(120, 0, 120, 120), Color.White, MathHelper.ToRadians(currentScience - 53) * .74f, new Vector2(60, 85), 1f, SpriteEffects.None, GameOptions.HUD_LAYER);
+                    SpriteManager.Draw("OncologistScience", new Vector2(playerStatsLocation.X + 60, playerStatsLocation.Y + 285), new Rectangle(120, 0, 120, 120), Color.White, MathHelper.ToRadians(currentScience - 53) * .74f, new Vector2(60, 85), 1f, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX);
 
                     // Each research level from 0 to 3 selects a 120 px frame from the book strip.
                     // Values outside that range draw no book.
@@ -409,7 +409,7 @@ namespace SSH
                     // 50/100 gives 63 px.
                     SpriteManager.Draw("ScubaArrow", new Vector2(playerStatsLocation.X + 40 + (int)(((float)currentPressure / (float)maxPressure) * 126), playerStatsLocation.Y + 210));
                     SpriteManager.DrawString("Tahoma", "Pressure: " + currentPressure + "/" + maxPressure, new Vector2(playerStatsLocation.X + 70, playerStatsLocation.Y + 270), Color.White);
-                    SpriteManager.Draw("ScubaGauge", new Vector2(playerStatsLocation.X + 50, playerStatsLocation.Y + 210), null, gaugeColor, 0, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.HUD_LAYER - 0.01f);
+                    SpriteManager.Draw("ScubaGauge", new Vector2(playerStatsLocation.X + 50, playerStatsLocation.Y + 210), null, gaugeColor, 0, Vector2.Zero, 1f, SpriteEffects.None, GameOptions.GAME_SCREEN_HUD_DEPTH_MAX - 0.01f);
                     break;
             }
         }

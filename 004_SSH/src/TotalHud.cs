@@ -42,10 +42,10 @@ namespace SSH
             if (!isLoaded)
                 LoadSprites();
 
-            leftRect = new Rectangle(0, 0, GameOptions.GAME_SCREEN_LEFT_BAR_BUFFER, GameOptions.GAME_SCREEN_HEIGHT);
-            rightRect = new Rectangle(GameOptions.GAME_SCREEN_WIDTH -
+            leftRect = new Rectangle(0, 0, GameOptions.GAME_SCREEN_LEFT_BAR_BUFFER, GameOptions.GAME_SCREEN_RESOLUTION_Y);
+            rightRect = new Rectangle(GameOptions.GAME_SCREEN_RESOLUTION_X -
                 GameOptions.GAME_SCREEN_LEFT_BAR_BUFFER, 0, GameOptions.GAME_SCREEN_LEFT_BAR_BUFFER,
-                GameOptions.GAME_SCREEN_HEIGHT);
+                GameOptions.GAME_SCREEN_RESOLUTION_Y);
             livesLoc = new Vector2(605, 15);
         }
 
@@ -115,9 +115,9 @@ namespace SSH
             // The four backgrounds fill the top and bottom halves of the left and right bars, at
             // depth 0.75.
             SpriteManager.Draw("HUDBackground3", Vector2.Zero, null, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, 0.75f);
-            SpriteManager.Draw("HUDBackground3", new Vector2(0, GameOptions.GAME_SCREEN_HEIGHT/2), null, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, 0.75f);
+            SpriteManager.Draw("HUDBackground3", new Vector2(0, GameOptions.GAME_SCREEN_RESOLUTION_Y/2), null, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, 0.75f);
             SpriteManager.Draw("HUDBackground3", new Vector2(GameOptions.GAME_SCREEN_RIGHT_BAR_BUFFER, 0), null, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, 0.75f);
-            SpriteManager.Draw("HUDBackground3", new Vector2(GameOptions.GAME_SCREEN_RIGHT_BAR_BUFFER, GameOptions.GAME_SCREEN_HEIGHT/2), null, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, 0.75f);
+            SpriteManager.Draw("HUDBackground3", new Vector2(GameOptions.GAME_SCREEN_RIGHT_BAR_BUFFER, GameOptions.GAME_SCREEN_RESOLUTION_Y/2), null, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, 0.75f);
 
             if (drawLives)
                 SpriteManager.DrawString("LivesFont", "Lives: " + numberOfLives, livesLoc, Color.Black);
