@@ -10,7 +10,7 @@ namespace SSH
     public abstract class Entity
     {
         /// <summary>
-        /// The size of a map tile in pixels, as in ScreenToTile and TileToScreen.
+        /// The size of a map tile in pixels.
         /// </summary>
         protected const int TILESIZE = 40, TILESIZE_OVER_TWO = TILESIZE / 2;
 
@@ -761,8 +761,8 @@ namespace SSH
 
         public static Vector2 TileToScreen(Vector2 tileCoords)
         {
-            float screenX = tileCoords.X * 40f + GameOptions.GAME_SCREEN_LEFT_BAR_BUFFER;
-            float screenY = tileCoords.Y * 40f;
+            float screenX = tileCoords.X * TILESIZE + GameOptions.GAME_SCREEN_LEFT_BAR_BUFFER;
+            float screenY = tileCoords.Y * TILESIZE;
             return new Vector2(screenX, screenY);
         }
 
@@ -770,8 +770,8 @@ namespace SSH
         {
             // Adding half a tile (20) before the division rounds to the nearest tile. For example,
             // screen X = buffer + 59 gives (79)/40, which is tile 1.
-            int tileX = (int)((screenCoords.X + 20f - GameOptions.GAME_SCREEN_LEFT_BAR_BUFFER) / 40f);
-            int tileY = (int)((screenCoords.Y + 20f) / 40f);
+            int tileX = (int)((screenCoords.X + TILESIZE_OVER_TWO - GameOptions.GAME_SCREEN_LEFT_BAR_BUFFER) / TILESIZE);
+            int tileY = (int)((screenCoords.Y + TILESIZE_OVER_TWO) / TILESIZE);
             return new Vector2(tileX, tileY);
         }
 
@@ -781,9 +781,9 @@ namespace SSH
             float left = GameOptions.GAME_SCREEN_LEFT_BAR_BUFFER;
             // The playing field is treated as 1280x720, with the left buffer mirrored on the
             // right. This needs mySprite to be non-null.
-            float right = 1280f - left;
+            float right = GameOptions.GAME_SCREEN_RESOLUTION_X - left;
             float top = 0f;
-            float bottom = 720f;
+            float bottom = GameOptions.GAME_SCREEN_RESOLUTION_Y;
 
             if (location.X < left)
             {
