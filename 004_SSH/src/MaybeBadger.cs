@@ -173,7 +173,7 @@ namespace SSH
 
             // The HP bar is 700 pixels wide at full health, for example 175 hp of 350 gives 350
             // pixels. The source rectangle crops the inner bar texture instead of scaling it.
-            innerHpRect.Width = (int)(700 * ((float)hp/(float)maxHp));
+            innerHpRect.Width = (int)(700 * (hp/maxHp));
             // update the sprite orientation 
             if (badgerMode == MaybeBadgerMode.Charging)
             {

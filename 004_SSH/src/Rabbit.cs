@@ -125,7 +125,7 @@ namespace SSH
                 }
 
                 this.location += (this.FollowDirection(.1f)) * this.calculatedMoveSpeed * Entity.timing;
-                this.facing = Entity.Get4WayDirection(this.FollowDirection((float).1) * this.calculatedMoveSpeed * Entity.timing);
+                this.facing = Entity.Get4WayDirection(this.FollowDirection(.1f) * this.calculatedMoveSpeed * Entity.timing);
             }
             else if(hp < MaxHp / 2)
             {

@@ -100,7 +100,7 @@ namespace SSH
             //  MOVEMENT
             //
 
-            currentScrollingPosition.Y += MathHelper.Lerp((float)0f, (float)2720f, moveSpeed);
+            currentScrollingPosition.Y += MathHelper.Lerp(0f, 2720f, moveSpeed);
             // At 2800 the text, which began at -200, has moved 3000 pixels and is fully off
             // screen, so the intro ends.
             if (currentScrollingPosition.Y >= 2800)
